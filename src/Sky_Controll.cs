@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Sky_Controll : MonoBehaviour {
+  [SerializeField] private Renderer myRend;
+  [SerializeField] private Vector2 offset;
+  [SerializeField] private float speed;
+
+  private void Start() {
+    myRend = this.GetComponent<Renderer>();
+  }
+
+  private void Update() {
+    // The offset grows by speed on both axes every frame, so the scroll rate depends on the frame
+    // rate.
+    offset += Vector2.one * speed;
+    // Renderer.material gives this renderer its own material instance.
+    myRend.material.SetTextureOffset("_MainTex", offset);
+  }
+}
