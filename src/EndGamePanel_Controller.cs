@@ -118,34 +118,36 @@ public class EndGamePanel_Controller : MonoBehaviour
         else
             boxTxt.transform.parent.gameObject.SetActive(false);
 
+        // Mended: each flag was set even when the level was not reached, so the achievement could
+        // never unlock later; now it is set only with the unlock.
         if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
         {
             if (!dd.achivementsBase[16])
             {
                 if (expIterAfter >= 10)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_veteran");
-                dd.achivementsBase[16] = true;
+                dd.achivementsBase[16] = expIterAfter >= 10;
             }
 
             if (!dd.achivementsBase[17])
             {
                 if (expIterAfter >= 20)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_expert");
-                dd.achivementsBase[17] = true;
+                dd.achivementsBase[17] = expIterAfter >= 20;
             }
 
             if (!dd.achivementsBase[18])
             {
                 if (expIterAfter >= 50)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_master");
-                dd.achivementsBase[18] = true;
+                dd.achivementsBase[18] = expIterAfter >= 50;
             }
 
             if (!dd.achivementsBase[19])
             {
                 if (expIterAfter >= 200)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_legend");
-                dd.achivementsBase[19] = true;
+                dd.achivementsBase[19] = expIterAfter >= 200;
             }
         }
         

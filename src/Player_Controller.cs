@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Gamelogic.Extensions;
 using CodeStage.AntiCheat.ObscuredTypes;
 using DG.Tweening;
 public class Player_Controller : MonoBehaviour
@@ -522,7 +521,7 @@ public class Player_Controller : MonoBehaviour
         if (air)
             return;
 
-        StartCoroutine(camCon.Scope(false));
+        StartCoroutine(camCon.Scope(false, 0));
     }
 
     public Transform GetShootPoint()

@@ -15,6 +15,7 @@ public class Quest {
         killMoto,
         killArtillery,
         breakTracks,
-        playGame
+        playGame,
+        killInRow
     }
 }

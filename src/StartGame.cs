@@ -82,6 +82,8 @@ public class StartGame : MonoBehaviour {
 				toolTip.text = "加载游戏中！";
 				yield return new WaitForSeconds(1);	
 			}						
+			// Mended: LoadSettings was never called, so saved volume, quality and orientation were not applied.
+			LoadSettings();
 			yield return new WaitForSeconds(0.1f);			
 			LoadingText.text = Localization.getLocalizedString("loading1");		
 			LoadBar.fillAmount = 0.1f;

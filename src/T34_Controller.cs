@@ -315,8 +315,9 @@ public class T34_Controller : MonoBehaviour
             {
                 n = 117;
             }
-            else if (hit.collider.tag == "Stoned")
+            else if (hit.collider.tag == "Stone")
             {
+                // Mended: read as "Stoned", a tag no surface has; stone is "Stone" as in Shell_Controller.
                 n = 116;
             }
         }

@@ -642,7 +642,8 @@ public class Tank_Controller : MonoBehaviour {
 					}
 				} else if (hit2.collider.tag == "Sand") {
 					obtacleType = 117;
-				} else if (hit2.collider.tag == "Stonea") {
+				} else if (hit2.collider.tag == "Stone") {
+					// Mended: read as "Stonea", a tag no surface has; stone is "Stone" as in Shell_Controller.
 					obtacleType = 116;
 				}
 			}

@@ -101,9 +101,9 @@ public class TimeLevelController : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1);
 		GUI_Controller.init.ShowEndGameMenuTimeLevel(timer);
-		// PlayerPrefs.GetFloat returns 0 when the key is missing, and a positive time is never
-		// below 0, so a first-ever time is not saved here.
-		if(timer < PlayerPrefs.GetFloat("TimeLevel" + levelID))
+		// Mended: GetFloat gives 0 for a missing key, so a first best time was never stored;
+		// 0 now means none stored yet.
+		if(PlayerPrefs.GetFloat("TimeLevel" + levelID) <= 0 || timer < PlayerPrefs.GetFloat("TimeLevel" + levelID))
 			PlayerPrefs.SetFloat("TimeLevel" + levelID ,timer);
 		string levelName = string.Empty;
 		switch(levelID)

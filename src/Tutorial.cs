@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using TMPro;
 
 /// <summary>
 /// Two coroutines drive the walkthroughs. Each one waits on the shared stage number, which other

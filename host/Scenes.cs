@@ -1,0 +1,9 @@
+// The scene builders the start registers: one per scene name, doing Unity's part (objects, components, serialized values).
+using UnityEngine;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+    }
+}

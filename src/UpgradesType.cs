@@ -1,0 +1,7 @@
+/// <summary>
+/// Columns of SaveDataClass.myGunsUpgrades.
+/// </summary>
+public enum UpgradesType
+{
+    HardAngle = 3
+}

@@ -1,0 +1,35 @@
+// Test helper: a fresh save folder per test, the host's start, and its typed commands.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Harness : IDisposable
+{
+    protected readonly string dataPath;
+
+    protected Harness()
+    {
+        dataPath = Path.Combine(Path.GetTempPath(), "tankgame-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
+        Engine.Reset();
+        Scenes.Register();
+    }
+
+    /// <summary>Loads a scene through the host's builder, as a scene load does.</summary>
+    protected void Load(string scene) { Engine.LoadScene(scene); }
+
+    /// <summary>A typed command of the host: wait, call, click, touch, key, axis, screen.</summary>
+    protected void Do(string command) { Program.Command(command); }
+
+    protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+}
