@@ -74,7 +74,7 @@ public static class Build
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
             var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
+            if (f != null) { f.SetValue(target, f.FieldType.IsEnum && value is int ? Enum.ToObject(f.FieldType, value) : value); return; }
         }
         throw new ArgumentException(target.GetType().Name + " has no field " + field);
     }

@@ -69,7 +69,9 @@ public static class Program
             .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
         if (m == null) { Console.WriteLine("no method " + typeName + "." + method + " with " + args.Length + " arguments"); return null; }
         object[] values = m.GetParameters().Select((prm, i) => Convert(args[i], prm.ParameterType)).ToArray();
-        object result = m.Invoke(target, values);
+        object result;
+        try { result = m.Invoke(target, values); }
+        catch (TargetInvocationException e) { Engine.LogException(e.InnerException); return null; }
         if (result is System.Collections.IEnumerator routine && target is MonoBehaviour mb) mb.StartCoroutine(routine);
         return result;
     }
@@ -80,13 +82,14 @@ public static class Program
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>An active, interactable Button's onClick.</summary>
+    /// <summary>A tap on an active, interactable Button (its onClick) or Toggle (flips it).</summary>
     public static void Click(string name)
     {
-        Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name);
-        if (b == null) Console.WriteLine("no active button " + name);
-        else if (b.interactable) b.onClick.Invoke();
-        else Console.WriteLine("button " + name + " is not interactable");
+        Selectable s = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(x => x.name == name && (x is Button || x is Toggle));
+        if (s == null) Console.WriteLine("no active button " + name);
+        else if (!s.interactable) Console.WriteLine("button " + name + " is not interactable");
+        else if (s is Button b) b.onClick.Invoke();
+        else ((Toggle)s).isOn = !((Toggle)s).isOn;
     }
 
     /// <summary>Every active Text with its object path.</summary>

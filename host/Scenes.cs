@@ -5,5 +5,7 @@ public static class Scenes
 {
     public static void Register()
     {
+        Engine.RegisterScene("Loading", LoadingScene.Build);
+        Engine.RegisterScene("Hungar", HungarScene.Build);
     }
 }

@@ -47,13 +47,15 @@ public class SteeringWheel : MonoBehaviour
             held = true;
             angle = Mathf.Clamp(t.position.x - startX, -maxAngle, maxAngle);
         }
+        // A wheel at rest leaves the aim alone, so other aim input (MoveGunSide/MoveGunUp calls) holds.
+        bool turned = held || angle != 0;
         if (!held)
         {
             fingerId = -1;
             angle = Mathf.MoveTowards(angle, 0, returnSpeed * Time.deltaTime);
         }
         rect.localEulerAngles = new Vector3(0, 0, -angle);
-        if (Player_Controller.init == null)
+        if (Player_Controller.init == null || !turned)
             return;
         if (upDown)
             Player_Controller.init.MoveGunUp(GetClampedValue());

@@ -17,6 +17,8 @@ public abstract class Harness : IDisposable
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dataPath);
         Engine.Reset();
         Scenes.Register();
+        Core.myData = null;
+        Core.rewardSystemLoaded = false;
     }
 
     /// <summary>Loads a scene through the host's builder, as a scene load does.</summary>

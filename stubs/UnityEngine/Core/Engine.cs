@@ -168,7 +168,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { LogException(e.InnerException); }
         }
 
-        internal static void LogException(Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+        public static void LogException(Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 
         static void Activate(Component c)
         {
