@@ -7,5 +7,6 @@ public static class Scenes
     {
         Engine.RegisterScene("Loading", LoadingScene.Build);
         Engine.RegisterScene("Hungar", HungarScene.Build);
+        Engine.RegisterScene("Battle", BattleScene.Build);
     }
 }
