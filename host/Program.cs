@@ -33,7 +33,7 @@ public static class Program
         Engine.LoadScene("Loading");
     }
 
-    /// <summary>One typed command: wait, call, click, touch, key, axis, screen, quit.</summary>
+    /// <summary>One typed command: wait, call, click, touch, key, axis, screen, bot, quit.</summary>
     public static void Command(string line)
     {
         string[] p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -53,6 +53,7 @@ public static class Program
                 break;
             case "axis": CrossPlatformInputManager.SetAxisValue(p[1], Num(p[2])); break;
             case "screen": Console.Write(Screen()); break;
+            case "bot": BattleScene.AddBot(); break;
             case "quit": Engine.Quit(); break;
             default: Console.WriteLine("unknown command: " + p[0]); break;
         }
@@ -79,6 +80,11 @@ public static class Program
     static object Convert(string s, Type t)
     {
         if (t.IsEnum) return Enum.Parse(t, s, true);
+        if (t == typeof(Vector3))
+        {
+            float[] v = s.Split(',').Select(Num).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
+        }
         return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
     }
 

@@ -8,5 +8,8 @@ public static class Scenes
         Engine.RegisterScene("Loading", LoadingScene.Build);
         Engine.RegisterScene("Hungar", HungarScene.Build);
         Engine.RegisterScene("Battle", BattleScene.Build);
+        Engine.RegisterScene("TimeEasy", TimeLevelScene.Easy);
+        Engine.RegisterScene("TimeMedium", TimeLevelScene.Medium);
+        Engine.RegisterScene("TimeHard", TimeLevelScene.Hard);
     }
 }
