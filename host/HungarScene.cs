@@ -227,7 +227,7 @@ public static class HungarScene
         GameObject panel = B.Obj("GunPanel", canvas);
         guiPanel = panel.AddComponent<GUIPanel_Controller>();
         Set("myPanel", guiPanel);
-        Animation[] anims = new Animation[9];
+        Animation[] anims = new Animation[8];
         anims[0] = Anim(L(3, "Title", panel.transform, "火炮信息").gameObject, "AnimateScale");
         string[] rows = { "Name", "Dmg", "HP" };
         Text[] texts = new Text[6];
@@ -246,9 +246,11 @@ public static class HungarScene
         L(20, "Label", select.transform);
         RectTransform shells = Rect(B.Obj("Shells", panel.transform));
         shells.anchoredPosition = new Vector2(-500, -300);
-        Text[] shellTexts = B.Many(4, i =>
+        // The basic shell (∞) is no slot; shellTexts 0-2 show ammo columns 1-3 (animations 5-7).
+        B.Text("Shell0", shells, "∞");
+        Text[] shellTexts = B.Many(3, i =>
         {
-            Text t = B.Text("Shell" + i, shells, i == 0 ? "∞" : "0");
+            Text t = B.Text("Shell" + (i + 1), shells, "0");
             anims[5 + i] = Anim(t.gameObject, "AnimateScale");
             return t;
         });
@@ -447,19 +449,17 @@ public static class HungarScene
         Set("rateAppPanel", rate);
         Btn("RateUsBtn", left.transform, () => rate.SetActive(true), "评分");
 
-        // Share: Start keeps Text 0, sets Texts 20 and 21 and hides the other Texts (and Images 5..33).
+        // Share: Start keeps Text 0 (the info plate), sets Texts 20 and 21 and hides the other Texts; the five
+        // network icons are Images 0..4, the perk icons (Images 5..33) are hidden.
         GameObject share = B.Obj("SharePanel", left.transform);
         Share_Controller sc = share.AddComponent<Share_Controller>();
         sc.shareTexture = new Texture2D(256, 256);
         B.Text("Info", share.transform, "分享游戏获得金条");
-        string[] nets = { "Instagram", "Twitter", "Google+", "Facebook", "WhatsApp" };
-        for (int i = 0; i < 5; i++)
-        {
-            Button b = Btn("Share" + i, share.transform, () => sc.ShareByInt(i), nets[i]);
-            b.gameObject.AddComponent<Image>().sprite = B.Sprite("Share" + i);
-        }
+        string[] nets = { "Instagram", "Twitter", "GooglePlus", "Facebook", "WhatsApp" };
+        B.Many(5, i => B.Button("Share" + nets[i], share.transform, () => sc.ShareByInt(i)).gameObject.AddComponent<Image>().sprite = B.Sprite(nets[i]));
         Transform bonus = B.Obj("Bonus", share.transform).transform;
-        for (int i = 6; i < 22; i++) B.Text("Bonus" + i, bonus, "+5");
+        for (int i = 1; i < 22; i++) B.Text("Bonus" + i, bonus, "+5");
+        for (int i = 5; i < 10; i++) B.Image("Perk" + i, bonus);
         B.Set(sc, "shareTexts", new Text[0]);
     }
 
@@ -483,7 +483,8 @@ public static class HungarScene
             GameObject item = B.Obj("Item" + i, shop.transform);
             L(43 + i, "Description", item.transform);
             L(48 + i, "Price", item.transform);
-            BuyLabel(Btn("BuyItem" + i, item.transform, () => hc.BuyItem(i), "购买"));
+            int n = i;
+            BuyLabel(Btn("BuyItem" + i, item.transform, () => hc.BuyItem(n), "购买"));
         }
         Btn("ShopBack", shop.transform, () => { shop.SetActive(false); guiPanel.GoTOModule(0); }, "返回");
         AdGold(shop.transform, 72);

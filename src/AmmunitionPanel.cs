@@ -32,9 +32,9 @@ public class AmmunitionPanel : MonoBehaviour
     private void OnEnable()
     {
         StartCoroutine(AnimationPlay());
-        // The tiers grow tenfold: id 3 gives 300, 3,000 and 30,000. id 0 prints through the "0,0"
-        // format with no thousands.
-        int value = id * 100;
+        // The tiers grow tenfold at the price BuyAmmunition charges, (id+2)*100 a shell: id 0 gives
+        // 200, 2,000 and 20,000.
+        int value = (id + 2) * 100;
         priceTexts[0].text = (value).ToString("0,0") + " R.";
         priceTexts[1].text = (value * 10).ToString("0,0") + " R.";
         priceTexts[2].text = (value * 100).ToString("0,0") + " R.";

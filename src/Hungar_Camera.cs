@@ -1237,7 +1237,7 @@ using SA.Common.Pattern;
             string[] shellData = { myCoreData.myGunsAmmo[(int)currentGun.ID, 1].ToString(), myCoreData.myGunsAmmo[(int)currentGun.ID, 2].ToString(), myCoreData.myGunsAmmo[(int)currentGun.ID, 3].ToString() };
             for (int i = 0; i < shellData.Length; i++)
             {
-                myPanel.UpdateShellPanel(shellData[i],_id);
+                myPanel.UpdateShellPanel(shellData[i], i);
             }
         }
 
