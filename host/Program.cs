@@ -80,6 +80,7 @@ public static class Program
     static object Convert(string s, Type t)
     {
         if (t.IsEnum) return Enum.Parse(t, s, true);
+        if (typeof(Component).IsAssignableFrom(t)) return GameObject.Find(s)?.GetComponent(t);
         if (t == typeof(Vector3))
         {
             float[] v = s.Split(',').Select(Num).ToArray();

@@ -28,7 +28,6 @@ public class PartsTests : Harness
         Load("Hungar");
         Do("wait 8");
         Assert.Equal(1, Tutorial.init.stage);
-        Do("call Tutorial LoadTutorialHungar");
         Do("wait 6");
         Assert.Equal(Localization.getLocalizedString("dialog_1"), Txt("DialogTxt"));
         Assert.NotNull(Obj("Window0"));
