@@ -22,7 +22,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component
@@ -51,8 +50,6 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Runs(routine)); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
         public static void print(object message) { Debug.Log(message); }
@@ -64,7 +61,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
-        internal readonly string method;
         internal object wait;
         internal int waitFrame;
         internal float waitUntil;
@@ -74,10 +70,7 @@ namespace UnityEngine
         {
             this.owner = owner;
             stack.Push(routine);
-            string n = routine.GetType().Name;
-            method = n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
-        internal bool Runs(IEnumerator r) { return stack.Contains(r); }
     }
 
     public class WaitForSeconds : YieldInstruction

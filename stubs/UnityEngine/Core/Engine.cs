@@ -34,8 +34,6 @@ namespace UnityEngine
         /// <summary>Marks a GameObject built by the host as a prefab: it stays out of the scene.</summary>
         public static GameObject MakePrefab(GameObject go) { go.prefabRoot = true; return go; }
 
-        public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
-
         /// <summary>One touch for the next frame; deltaPosition is taken from the previous touch.</summary>
         public static void SetTouch(float x, float y, TouchPhase phase)
         {

@@ -83,23 +83,11 @@ namespace UnityEngine
             list.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.tr.children) Collect(child.gameObject, inactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = tr; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null && !(c is Object o && IsNull(o))) return c;
-            }
-            return default(T);
-        }
 
         public static GameObject Find(string name)
         {
             return Engine.LiveObjects().FirstOrDefault(g => g.name == name || (name.Contains('/') && Path(g).EndsWith(name)));
         }
         internal static string Path(GameObject g) { return g.tr.parent == null ? g.name : Path(g.tr.parent.gameObject) + "/" + g.name; }
-        public static GameObject FindWithTag(string tag) { return Engine.LiveObjects().FirstOrDefault(g => g.tag == tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.LiveObjects().Where(g => g.tag == tag).ToArray(); }
     }
 }

@@ -26,7 +26,6 @@ namespace UnityEngine
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
         public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
