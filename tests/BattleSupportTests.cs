@@ -9,10 +9,6 @@ using Xunit;
 
 public class BattleSupportTests : Harness
 {
-    static GameObject Obj(string name) { return GameObject.Find(name); }
-
-    static string Txt(string name) { return Obj(name).GetComponent<Text>().text; }
-
     void Battle()
     {
         Core.LoadData();
@@ -79,14 +75,14 @@ public class BattleSupportTests : Harness
         Place("MinesBtn", next, 0);
         Assert.Contains(Localization.getLocalizedString("cantSpawnMine"), Program.Screen());
         Tap(Ahead(next, 15));
-        int kills = int.Parse(Txt("KillsText"));
+        int kills = int.Parse(Shown("KillsText"));
         Assert.NotNull(Obj("Mine(Clone)"));
         Do("wait 8");
         Assert.Null(Obj("Mine(Clone)"));
-        Assert.True(int.Parse(Txt("KillsText")) > kills);
+        Assert.True(int.Parse(Shown("KillsText")) > kills);
         Do("click TankBtn");
         Do("wait 30");
-        Assert.Equal("0 0 0 0", string.Join(" ", Txt("ItemCount0"), Txt("ItemCount1"), Txt("ItemCount2"), Txt("ItemCount3")));
+        Assert.Equal("0 0 0 0", string.Join(" ", Shown("ItemCount0"), Shown("ItemCount1"), Shown("ItemCount2"), Shown("ItemCount3")));
         Assert.True(Player_Controller.init.killedByTanks > 0);
         Assert.InRange(Obj("AirStrikeBtn").GetComponent<Image>().fillAmount, 0.7f, 1);
         Do("wait 10");
@@ -108,17 +104,17 @@ public class BattleSupportTests : Harness
         Do("call Tank_Controller DestroyTank");
         Do("call GUI_Controller EndRoundAndGetReward");
         Do("wait 1");
-        Assert.Equal("50.0 %", Txt("Accuracy"));
-        Assert.Equal("1  金币", Txt("Kills"));
-        Assert.Equal("0.0  分钟", Txt("Minutes"));
-        Assert.Equal("等级: 2", Txt("Level"));
-        Assert.Equal("x1", Txt("BoxText"));
-        Assert.Equal("金币 -  60", Txt("Money"));
+        Assert.Equal("50.0 %", Shown("Accuracy"));
+        Assert.Equal("1  金币", Shown("Kills"));
+        Assert.Equal("0.0  分钟", Shown("Minutes"));
+        Assert.Equal("等级: 2", Shown("Level"));
+        Assert.Equal("x1", Shown("BoxText"));
+        Assert.Equal("金币 -  60", Shown("Money"));
         Core.LoadData();
         Assert.Equal(60, Core.myData.myMoney);
         Assert.Equal(1, Core.myData.myBoxes);
         Assert.Equal(1, Core.myData.myGunsFreePoints[0]);
-        Assert.Equal("经验   " + Core.myData.myGunsProgress[0], Txt("Exp"));
+        Assert.Equal("经验   " + Core.myData.myGunsProgress[0], Shown("Exp"));
         var log = new StringWriter();
         TextWriter stdout = Console.Out;
         Console.SetOut(log);
@@ -145,7 +141,7 @@ public class BattleSupportTests : Harness
         Core.LoadData();
         Load("Battle");
         Do("wait 4");
-        Assert.Equal(Localization.getLocalizedString("game_dialog_1"), Txt("DialogText"));
+        Assert.Equal(Localization.getLocalizedString("game_dialog_1"), Shown("DialogText"));
         Do("click NextStageBtn");
         Do("wait 3");
         if (!joystick)
@@ -157,13 +153,13 @@ public class BattleSupportTests : Harness
                 for (int i = 0; i < 31; i++) Do("touch " + (x + 90) + " 250 moved");
                 Do("wait 3");
             }
-            Assert.Equal(Localization.getLocalizedString("game_dialog_4"), Txt("DialogText"));
+            Assert.Equal(Localization.getLocalizedString("game_dialog_4"), Shown("DialogText"));
             Do("click NextStageBtn");
             Do("wait 3");
             Do("call Tutorial NextStage");
             Do("wait 3");
         }
-        Assert.Equal(Localization.getLocalizedString("game_dialog_6"), Txt("DialogText"));
+        Assert.Equal(Localization.getLocalizedString("game_dialog_6"), Shown("DialogText"));
         Assert.NotNull(Obj("Window11"));
         Do("call Tutorial TutStage 26");
         Do("wait 5");
@@ -180,7 +176,7 @@ public class BattleSupportTests : Harness
         Do("wait 3");
         Assert.Equal(10, Time.timeScale);
         Assert.True(Player_Controller.init.hitCount > 3);
-        Assert.True(int.Parse(Txt("KillsText")) > 2);
+        Assert.True(int.Parse(Shown("KillsText")) > 2);
         Do("call Bot_AutoAttack PPaused");
         Assert.Equal(1, Time.timeScale);
         float shots = Player_Controller.init.shootCount;

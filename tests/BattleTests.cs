@@ -21,8 +21,6 @@ public class BattleTests : Harness
 
     static string Screen() { return Program.Screen(); }
 
-    static GameObject Obj(string name) { return GameObject.Find(name); }
-
     // The player turns and raises the gun toward a point (with the shell's drop), then lets it settle.
     void Aim(Vector3 at)
     {

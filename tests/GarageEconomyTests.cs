@@ -8,7 +8,6 @@ using Xunit;
 
 public class GarageEconomyTests : Harness
 {
-    static string Shown(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
     static Color Tint(string name) { return GameObject.Find(name).GetComponent<Text>().color; }
     string Saved { get { return File.ReadAllText(Path.Combine(dataPath, "data.dat")); } }
 

@@ -8,8 +8,6 @@ using Xunit;
 
 public class GarageServicesTests : Harness
 {
-    static string Shown(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-
     void Garage(SaveDataClass data)
     {
         Core.myData = data;

@@ -8,8 +8,6 @@ using Xunit;
 
 public class GarageTests : Harness
 {
-    static string Shown(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-
     [Fact]
     public void G1_Garage_shows_saved_gun_counters_marks_then_orbits_and_starts_tutorial()
     {

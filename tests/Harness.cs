@@ -29,6 +29,11 @@ public abstract class Harness : IDisposable
 
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
+    protected static GameObject Obj(string name) { return GameObject.Find(name); }
+
+    /// <summary>The text an active Text object shows.</summary>
+    protected static string Shown(string name) { return Obj(name).GetComponent<UnityEngine.UI.Text>().text; }
+
     public void Dispose()
     {
         Engine.Reset();

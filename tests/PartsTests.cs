@@ -9,10 +9,6 @@ using Xunit;
 
 public class PartsTests : Harness
 {
-    static GameObject Obj(string name) { return GameObject.Find(name); }
-
-    static string Txt(string name) { return Obj(name).GetComponent<Text>().text; }
-
     void Battle()
     {
         Core.LoadData();
@@ -29,16 +25,16 @@ public class PartsTests : Harness
         Do("wait 8");
         Assert.Equal(1, Tutorial.init.stage);
         Do("wait 6");
-        Assert.Equal(Localization.getLocalizedString("dialog_1"), Txt("DialogTxt"));
+        Assert.Equal(Localization.getLocalizedString("dialog_1"), Shown("DialogTxt"));
         Assert.NotNull(Obj("Window0"));
         Do("click NextStageBtn");
         Do("wait 3");
-        Assert.Equal(Localization.getLocalizedString("dialog_2"), Txt("DialogTxt"));
+        Assert.Equal(Localization.getLocalizedString("dialog_2"), Shown("DialogTxt"));
         Assert.NotNull(Obj("Panel2"));
         Assert.Null(Obj("Panel0"));
         Do("call Tutorial TutStage 4");
         Do("wait 3");
-        Assert.Equal(Localization.getLocalizedString("dialog_4"), Txt("DialogTxt"));
+        Assert.Equal(Localization.getLocalizedString("dialog_4"), Shown("DialogTxt"));
         Assert.NotNull(Obj("Window1"));
         Assert.Null(Obj("Window0"));
         Do("call Tutorial EndTutorial");
@@ -136,7 +132,7 @@ public class PartsTests : Harness
         Do("wait 1");
         Do("call Context_Controller Reset");
         Do("click AcceptBtn");
-        Assert.Equal("计时模式", Txt("TopText"));
+        Assert.Equal("计时模式", Shown("TopText"));
         Find<Context_Controller>().acceptBtn.onClick.AddListener(() => Obj("ContextWindow").SetActive(false));
         Do("click AcceptBtn");
         Assert.Null(Obj("ContextWindow"));
