@@ -1329,10 +1329,11 @@ using SA.Common.Pattern;
 
     public void ShowRewardedVideo()
     {
+        Ads_Controller.init.ShowRewardedAd(Ads_Controller.RType.gold);
     }
     public void ShowRewardedVideoAddQuest()
     {
-        
+        Ads_Controller.init.ShowRewardedAd(Ads_Controller.RType.quest);
     }
 
     public void ShowVideo()

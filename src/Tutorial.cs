@@ -21,10 +21,12 @@ public class Tutorial : MonoBehaviour
     void Start()
     {
         init = this;
-        // Mended: nothing started the walkthroughs. The garage one waits for its stage; the battle one
-        // runs once the garage one is done ("Tut" 1).
+        // Mended: nothing started the walkthroughs. The garage one waits for its stage; once it is done
+        // ("Tut" 1) its canvas stays hidden in the garage and the battle one runs.
         if (Spawner_Controller.instant != null && PlayerPrefs.GetInt("Tut") == 1)
             StartGameTutorial();
+        else if (FindObjectOfType<Hungar_Camera>() != null && PlayerPrefs.GetInt("Tut") == 1)
+            tutCanvas.SetActive(false);
         else if (FindObjectOfType<Hungar_Camera>() != null)
             LoadTutorialHungar();
     }

@@ -129,14 +129,15 @@ public class GarageServicesTests : Harness
         Do("wait 2");
         int gold = (int)Core.myData.myGold;
         Assert.Equal("", Shown("Quest0/Description"));
-        Do("call Ads_Controller ShowRewardedAd gold");
-        Do("call Ads_Controller ShowRewardedAd quest");
+        Do("click GoldShopBtn");
+        Do("click AdGold");
+        for (int i = 0; i < 6; i++) Do("click QuestAdBtn0");
         Do("wait 1");
         Assert.Equal((gold + 2).ToString("00"), Shown("GoldTxt"));
-        Assert.NotEqual("", Shown("Quest0/Description"));
+        Assert.NotEqual("", Shown("Quest4/Description"));
         Core.LoadData();
         Assert.Equal(gold + 2, (int)Core.myData.myGold);
-        Assert.Single(Core.myData.myActiveQuests, q => q != null);
+        Assert.Equal(5, Core.myData.myActiveQuests.Count(q => q != null));
     }
 
     [Fact]

@@ -41,6 +41,10 @@ public class PartsTests : Harness
         Assert.Equal(1, PlayerPrefs.GetInt("Tut"));
         Assert.Null(Obj("Helper"));
         Assert.Null(Obj("Window1"));
+        Load("Hungar");
+        Do("wait 8");
+        Assert.Null(Obj("Helper"));
+        Assert.Null(Obj("Panel0"));
     }
 
     [Fact]
