@@ -259,7 +259,7 @@ public static class BattleScene
             Box(t, "Track", new Vector3(0, 0.5f, 0), new Vector3(0.6f, 0.8f, 6));
             return t.GetComponent<Renderer>();
         });
-        Transform fuel = O("FuelTank", body.transform, 0, 1, -2.2f).transform, ammo = O("AmmoRack", top.transform, 0, 0, -0.8f).transform;
+        Transform fuel = O("FuelTank", body.transform, 1.2f, 1, 2.6f).transform, ammo = O("AmmoRack", top.transform, -0.5f, 0, 1).transform;
         fuel.localScale = Vector3.one * 0.9f;
         ammo.localScale = Vector3.one * 0.7f;
         GameObject marks = O("TrackMarks", root.transform);

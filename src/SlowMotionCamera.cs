@@ -30,6 +30,7 @@ public class SlowMotionCamera : MonoBehaviour
         transform.LookAt(targetTank.position);
         guiWindow.SetActive(true);
         slowMotion = true;
+        SlowMotionFunc();
         // Invoke runs on scaled time, so at 0.02 scale this 0.03 s delay lasts about 1.5 real
         // seconds.
         Invoke("StopSlow", 0.03f);

@@ -101,6 +101,7 @@ public class Tank_Controller : MonoBehaviour {
 	public void InstantiateTank(Vector3 _target)
 	{
 		Debug.Log("Inited Tank");
+		mySDC = Core.myData;
 		if(myObtacle==null){
 			myObtacle = GetComponent<NavMeshObstacle>();
 		}
@@ -1041,6 +1042,7 @@ public class Tank_Controller : MonoBehaviour {
 					mySDC.myActiveQuests[i].progress++;
 					break;
 				case Quest.TypeQuest.killTanksAll:
+				case Quest.TypeQuest.killInRow:
 					mySDC.myActiveQuests[i].progress++;
 					break;
 				case Quest.TypeQuest.killEliteTank:

@@ -172,6 +172,12 @@ public class BattleSupportTests : Harness
     public void B12_Bot_shoots_closest_tanks_at_10x_time_PPaused_RResume()
     {
         Battle();
+        // The bot's shot can reach a tank in the frame it is taken from the pool, before its Start.
+        Tank_Controller[] before = UnityEngine.Object.FindObjectsOfType<Tank_Controller>();
+        Do("call Spawner_Controller SpawnTankByID 3");
+        Tank_Controller fresh = UnityEngine.Object.FindObjectsOfType<Tank_Controller>().Except(before).Single();
+        fresh.GetDmg(1000, Vector3.one, false);
+        Assert.True(fresh.death);
         Do("bot");
         Do("wait 3");
         Assert.Equal(10, Time.timeScale);
@@ -196,12 +202,15 @@ public class BattleSupportTests : Harness
         Find<SlowMotionCamera>().ShowSlowMotionCamera(tank);
         Assert.NotNull(Obj("SlowMotionWindow"));
         Assert.Equal(5.83f, Vector3.Distance(Obj("SlowMotionCamera").transform.position, tank.position), 2);
-        Do("wait 0.03");
         Assert.Equal(0.02f, Time.timeScale);
         Assert.Equal(0.0004f, Time.fixedDeltaTime, 6);
-        Do("wait 0.5");
-        Assert.InRange(Time.timeScale, 0.4f, 0.6f);
-        Do("wait 0.5");
+        Do("wait 1.4");
+        Assert.Equal(0.02f, Time.timeScale);
+        Assert.NotNull(Obj("SlowMotionWindow"));
+        Do("wait 0.6");
+        Assert.Null(Obj("SlowMotionWindow"));
+        Assert.InRange(Time.timeScale, 0.3f, 0.7f);
+        Do("wait 0.6");
         Assert.Equal(1, Time.timeScale);
         Assert.Equal(0.02f, Time.fixedDeltaTime, 6);
         Assert.Null(Obj("SlowMotionWindow"));

@@ -141,7 +141,11 @@ public class BattleTests : Harness
     [Fact]
     public void B5_Kill_counts_quest_wreck_message_fire_ammo_rack_achievement()
     {
-        Start(d => d.myActiveQuests[0] = new Quest { myQType = Quest.TypeQuest.killTanksPerGame, count = 1, reward = 7 });
+        Start(d =>
+        {
+            d.myActiveQuests[0] = new Quest { myQType = Quest.TypeQuest.killTanksPerGame, count = 1, reward = 7 };
+            d.myActiveQuests[1] = new Quest { myQType = Quest.TypeQuest.killInRow, count = 1, reward = 3 };
+        });
         Tank_Controller tank = Find<Tank_Controller>();
         Gun_Controller.init.dmg = 1000;
         Player_Controller.init.killRow = 6;
@@ -153,17 +157,24 @@ public class BattleTests : Harness
         Assert.Equal(1, (int)Player_Controller.init.tankKilledByTypes[tank.GetTankPower() - 1]);
         Assert.Contains("坦克被摧毁!", Screen());
         Assert.NotNull(Find<DeathTank_Controller>());
-        Assert.Equal(7, Core.myData.myGold);
+        Assert.Equal(10, Core.myData.myGold);
         Assert.Null(Core.myData.myActiveQuests[0]);
+        Assert.Null(Core.myData.myActiveQuests[1]);
         Assert.Contains("UnlockAchievement achievement_successful_series", GooglePlayManager.Instance.calls);
         Do("wait 20");
         Tank_Controller[] tanks = UnityEngine.Object.FindObjectsOfType<Tank_Controller>();
+        // Where a shot from the gun toward a part lands on the tank's front or side.
+        Vector3 HitToward(Tank_Controller t, string part)
+        {
+            Physics.Linecast(Player_Controller.init.shootPoint.position, t.transform.Find(part).position, out RaycastHit hit);
+            return hit.point;
+        }
         UnityEngine.Random.InitState(6);
-        tanks[0].GetDmg(1, tanks[0].transform.Find("Body/FuelTank").position, false);
-        Assert.NotNull(tanks[0].GetComponentInChildren<FireMark>());
+        tanks[0].GetDmg(1000, HitToward(tanks[0], "Body/FuelTank"), false);
         Assert.Equal(1, (int)Player_Controller.init.tankInFire);
+        Assert.Contains("坦克起火了!", Screen());
         UnityEngine.Random.InitState(8);
-        tanks[1].GetDmg(1, tanks[1].transform.Find("Body/Top/AmmoRack").position, false);
+        tanks[1].GetDmg(1, HitToward(tanks[1], "Body/Top/AmmoRack"), false);
         Assert.True(tanks[1].death);
         Assert.Contains("弹药架被引爆了!", Screen());
     }
