@@ -48,7 +48,8 @@ public static class Program
                 Engine.Frame(FrameTime);
                 break;
             case "key":
-                Engine.PressKey(Enum.Parse<KeyCode>(p[1], true));
+                if (!Enum.TryParse(p[1], true, out KeyCode key)) { Console.WriteLine("unknown key: " + p[1]); break; }
+                Engine.PressKey(key);
                 Engine.Frame(FrameTime);
                 break;
             case "axis": CrossPlatformInputManager.SetAxisValue(p[1], Num(p[2])); break;
@@ -95,8 +96,12 @@ public static class Program
         Selectable s = UnityEngine.Object.FindObjectsOfType<Selectable>().FirstOrDefault(x => x.name == name && (x is Button || x is Toggle));
         if (s == null) Console.WriteLine("no active button " + name);
         else if (!s.interactable) Console.WriteLine("button " + name + " is not interactable");
-        else if (s is Button b) b.onClick.Invoke();
-        else ((Toggle)s).isOn = !((Toggle)s).isOn;
+        else
+        {
+            // As in Unity, an exception thrown by a listener is logged and the game goes on.
+            try { if (s is Button b) b.onClick.Invoke(); else ((Toggle)s).isOn = !((Toggle)s).isOn; }
+            catch (Exception e) { Engine.LogException(e); }
+        }
     }
 
     /// <summary>Every active Text with its object path.</summary>
