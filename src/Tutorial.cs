@@ -25,10 +25,13 @@ public class Tutorial : MonoBehaviour
         // ("Tut" 1) its canvas stays hidden in the garage and the battle one runs.
         if (Spawner_Controller.instant != null && PlayerPrefs.GetInt("Tut") == 1)
             StartGameTutorial();
-        else if (FindObjectOfType<Hungar_Camera>() != null && PlayerPrefs.GetInt("Tut") == 1)
-            tutCanvas.SetActive(false);
         else if (FindObjectOfType<Hungar_Camera>() != null)
-            LoadTutorialHungar();
+        {
+            if (PlayerPrefs.GetInt("Tut") == 1)
+                tutCanvas.SetActive(false);
+            else
+                LoadTutorialHungar();
+        }
     }
 
     public void LoadTutorialHungar()
