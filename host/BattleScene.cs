@@ -343,7 +343,7 @@ public static class BattleScene
         Comp<TrailRenderer>(rocket);
         Pool(306, rocket);
         GameObject t34 = B.Prefab("T34");
-        Box(t34, "T34", new Vector3(0, 1.2f, 0), new Vector3(3, 2.4f, 6));
+        Box(t34, "T34", new Vector3(0, 0.8f, 0), new Vector3(3, 1.6f, 6));
         Comp<NavMeshAgent>(t34).radius = 2;
         var t = Comp<T34_Controller>(t34);
         t.dmg = 60;

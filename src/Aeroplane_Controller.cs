@@ -37,16 +37,14 @@ public class Aeroplane_Controller : MonoBehaviour
         // that axis at the target.
         this.transform.eulerAngles += Vector3.up * -90;
         
-        // endPos is a direction scaled by 300, not offset from the current position, so the flight
-        // ends at that world point.
-        Vector3 endPos = this.transform.right * 300;
+        // The flight ends 300 units on from the start, along the line over the target.
+        Vector3 endPos = this.transform.position + this.transform.right * 300;
         
         var volumeIsActive = false;
         Debug.DrawRay(this.transform.position, this.transform.right * 400, Color.green, 10000);
         yield return new WaitForSeconds(5);
         StartCoroutine(VolumeControll(0.1f));
-        // Each frame moves 1 * speed * deltaTime; with speed 5 at 60 fps that is about 0.083 per
-        // frame, under the 0.1 stop distance.
+        // Each frame moves speed * deltaTime toward endPos and lands on it at the end.
         while (Vector3.Distance(this.transform.position, endPos) > 0.1f)
         {
             // The volumeIsActive check makes the bomb run and the fade to zero start once, on the
@@ -63,9 +61,10 @@ public class Aeroplane_Controller : MonoBehaviour
                 this.transform.Rotate(Vector3.forward * Time.deltaTime, Space.World);
             }
 
-            this.transform.Translate(Vector3.right * Time.deltaTime * speed, Space.World);
+            this.transform.position = Vector3.MoveTowards(this.transform.position, endPos, Time.deltaTime * speed);
             yield return null;
         }
+        FastPoolManager.GetPool(1500).FastDestroy(this.gameObject);
     }
 
     IEnumerator VolumeControll(float _next)

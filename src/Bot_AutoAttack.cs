@@ -30,6 +30,9 @@ public class Bot_AutoAttack : MonoBehaviour
         // so the bot's own linecasts and enemy shots don't stop on the player's body.
         if (gunTR == null)
         {
+            // No player yet, or no longer: nothing to aim.
+            if (FindObjectOfType<Player_Controller>() == null)
+                return;
             gunTR = FindObjectOfType<Player_Controller>().shootPoint;
             var tr = FindObjectOfType<Player_Controller>().transform;
             Collider[] colls = tr.GetComponentsInChildren<Collider>();

@@ -351,8 +351,8 @@ public class Player_Controller : MonoBehaviour
         shellGOs[0].SetActive(true);
         shellGOs[1].SetActive(true);
         // Index 0 is the moving shell object and index 1 is always shown. The shell type _n
-        // selects an extra visual.
-        shellGOs[_n].SetActive(true);
+        // selects an extra visual, offset by one as elsewhere.
+        shellGOs[_n + 1].SetActive(true);
         shellGOs[0].transform.position = shellStartPoint.position + shellStartPoint.up * -5f;
         shellGOs[0].transform.rotation = shellStartPoint.rotation;
 
@@ -437,7 +437,7 @@ public class Player_Controller : MonoBehaviour
         // the ejection takes.
         yield return new WaitForSeconds(myGC.reloadSpeed - 0.5f);
 
-        ShellIn(currentShell, (float)myGC.reloadSpeed);
+        ShellIn(nextShell, (float)myGC.reloadSpeed);
         currentShell = nextShell;
     }
 

@@ -10,9 +10,8 @@ public class Sky_Controll : MonoBehaviour {
   }
 
   private void Update() {
-    // The offset grows by speed on both axes every frame, so the scroll rate depends on the frame
-    // rate.
-    offset += Vector2.one * speed;
+    // The offset grows by speed per second on both axes.
+    offset += Vector2.one * speed * Time.deltaTime;
     // Renderer.material gives this renderer its own material instance.
     myRend.material.SetTextureOffset("_MainTex", offset);
   }

@@ -188,11 +188,10 @@ public class Spawner_Controller : MonoBehaviour
                 {
                     tanks[i].NewPathCalculate(targets[Random.Range(0, targets.Length)].position);
                 }
-                // The flag clears after the first live tank, so at most that tank gets a new path
-                // per request.
-                recalculattePath = false;
             }
         }
+        // The flag clears once every live tank has had its new path.
+        recalculattePath = false;
     }
     // Update is called once per frame
     void Update()
@@ -653,9 +652,9 @@ public class Spawner_Controller : MonoBehaviour
                     float distanceBetwen = Vector3.Distance(tanks[i].transform.position, _pos);
                     if (distanceBetwen < 10)
                     {
-                        // _dmg/10 is integer division, so the damage falls off in steps, e.g. dmg
-                        // 25 at distance 5 gives 25-10 = 15.
-                        int randomdmg = _dmg - (int)(distanceBetwen * (_dmg / 10));
+                        // Damage falls off linearly to 0 at distance 10, e.g. dmg 25 at distance 5
+                        // gives 25-12 = 13.
+                        int randomdmg = _dmg - (int)(distanceBetwen * (_dmg / 10f));
                         if (tanks[i].GetDmg(randomdmg, _pos, false))
                         {
                             destroyedTanksByKatusha++;

@@ -68,7 +68,9 @@ public class T34_Controller : MonoBehaviour
         while (hp > 0)
         {
             RaycastHit hit;
-            Physics.Raycast(transform.position, Vector3.down, out hit, 1f);
+            // With no ground within 1 unit below, the hull is levelled as on flat ground.
+            if (!Physics.Raycast(transform.position, Vector3.down, out hit, 1f))
+                hit.normal = Vector3.up;
 
             Vector3 tempOrig = Vector3.Cross(hit.normal, -transform.right);
             Quaternion tempRot = Quaternion.LookRotation(tempOrig, hit.normal);
@@ -93,8 +95,8 @@ public class T34_Controller : MonoBehaviour
 
     void Update()
     {
-        // Needs at least two corners, because the drive code steers toward corners[1].
-        if (myAgent.path.corners.Length < 2)
+        // Driving needs at least two corners, because it steers toward corners[1]; shooting does not.
+        if (!shooting && myAgent.path.corners.Length < 2)
             return;
 
         if (shooting)
@@ -333,7 +335,7 @@ public class T34_Controller : MonoBehaviour
         {
             // With no hit, the shell flies to a point above the target and no impact effect is
             // spawned.
-            StartCoroutine(MoveShell(target.position + Vector3.up * 2 + Vector3.right * Random.Range(-1, 1)));
+            StartCoroutine(MoveShell(target.position + Vector3.up * 2 + Vector3.right * Random.Range(-1f, 1f)));
         }
         yield return new WaitForSeconds(delay);
         myShootFX.SetActive(false);

@@ -67,6 +67,8 @@ public class Tank_Controller : MonoBehaviour {
 
 	private Coroutine attackCor;
 	private Coroutine myCor;
+	private Coroutine fireCor;
+	private bool levelApplied;
 	[SerializeField] private int minTurnAngle;
 
 	public bool death;
@@ -123,6 +125,8 @@ public class Tank_Controller : MonoBehaviour {
 			myAgent.speed = 0f;
 			myAgent.angularSpeed = 50f * scopeSpeed;
 		}
+		// The level scales the serialized stats once; a tank reused from its pool keeps them.
+		if(!levelApplied)
 		switch(myTankType)
 		{
 		case TankType.motocycle:
@@ -165,10 +169,12 @@ public class Tank_Controller : MonoBehaviour {
 			shootDelay-=(shootDelay/20)*tankLevel;
 			break;
 		}
+		levelApplied = true;
 		// Reset after scaling so the tank starts at its scaled maximum.
 		hp = maxHP;
 		armor = baseArmor;
 		death = false;
+		target = null;
 		if(top!=null){
 			top.localEulerAngles = Vector3.zero;
 		}
@@ -262,9 +268,8 @@ public class Tank_Controller : MonoBehaviour {
 				if(myTankType == TankType.artillery)
 				{
 					RaycastHit hit;
-					// The line of sight is checked against the player's head height even when
-					// newTarget is the allied tank.
-					if((Vector3.Distance(transform.position, newTarget.position) < shootDistance) && (!Physics.Linecast(top.transform.position+top.transform.forward+Vector3.up, Player_Controller.init.transform.position+Vector3.up*1.7f, out hit, myMask))){
+					// The line of sight is checked against the new target's head height.
+					if((Vector3.Distance(transform.position, newTarget.position) < shootDistance) && (!Physics.Linecast(top.transform.position+top.transform.forward+Vector3.up, newTarget.position+Vector3.up*1.7f, out hit, myMask))){
 						SwitchState(TankState.attack);
 						target = newTarget;
 						myAgent.speed =0;
@@ -286,9 +291,9 @@ public class Tank_Controller : MonoBehaviour {
 	{
 		RaycastHit hit;
 		while (hp > 0) {
-		// The result of the raycast is not checked; if nothing lies within 1 unit below,
-		// hit.normal is zero and the look rotation degenerates.
-		Physics.Raycast (transform.position, Vector3.down, out hit, 1f);
+		// If nothing lies within 1 unit below, the hull is levelled as on flat ground.
+		if (!Physics.Raycast (transform.position, Vector3.down, out hit, 1f))
+			hit.normal = Vector3.up;
 		Vector3 vecForward = Vector3.Cross (hit.normal, -transform.right);
 		Quaternion newRot = Quaternion.LookRotation (vecForward, hit.normal);
 		// The body is eased onto the ground slope until it is within 3 degrees, then the slope is
@@ -327,14 +332,14 @@ public class Tank_Controller : MonoBehaviour {
 			shootTimer += Time.deltaTime;
 			delayTimer += Time.deltaTime;
 			// Every 2 seconds the attack is dropped if the target is out of range or the view of
-			// the player is blocked. target is dereferenced here before the null check below.
-			if (delayTimer > 2) {
+			// it is blocked. Without a target the check below drops the attack.
+			if (delayTimer > 2 && target != null) {
 				if(Vector3.Distance(transform.position, target.position) > shootDistance){
 					StopShooting ();
 					return;
 				}
 				RaycastHit hit;
-				if (Physics.Linecast(top.transform.position+top.transform.forward+Vector3.up, Player_Controller.init.transform.position+Vector3.up*1.7f, out hit, myMask)) {
+				if (Physics.Linecast(top.transform.position+top.transform.forward+Vector3.up, target.position+Vector3.up*1.7f, out hit, myMask)) {
 					StopShooting ();
 					return;
 				}
@@ -381,8 +386,8 @@ public class Tank_Controller : MonoBehaviour {
 		}
 		else if (myTankState == TankState.stay) 
 		{
-			// delayTimer is not advanced in the stay state, so a transition back to move depends
-			// on something else raising it.
+			// After 10 seconds in the stay state the tank tries to move again.
+			delayTimer += Time.deltaTime;
 			if (delayTimer >= 10) {
 				SwitchState (TankState.move);
 				delayTimer = 0;
@@ -739,17 +744,17 @@ public class Tank_Controller : MonoBehaviour {
 		myAgent.path = myPath;
 		myAgent.speed = 0.1f;
 		Spawner_Controller.instant.recalculattePath = true;
-		// Decremented only when the coroutine finishes. Stopping myCor early leaves tankStay
-		// raised.
+		// Decremented when the repair finishes, or by the track hit that stops it early.
 		Player_Controller.init.tankStay--;
+		myCor = null;
 		SwitchState (TankState.move);
 	}
 
 	IEnumerator TankInFire(Vector3 _pos)
 	{
 		inFire = true;
-		// tankInFire counts burning tanks. Stopping this coroutine through myCor skips the
-		// decrement and the fire effect's release.
+		// tankInFire counts burning tanks. A tank that dies burning releases the fire and its
+		// count itself.
 		Player_Controller.init.tankInFire++;
 		if(GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED){
 			if (!mySDC.achivementsBase [13]) {
@@ -814,10 +819,10 @@ public class Tank_Controller : MonoBehaviour {
 			// in 10 chance (Range(0,10) returns 8 or 9).
 			if (Vector3.Distance (toplivnibak.position, _hitPoint) < toplivnibak.lossyScale.x) {
 				if (UnityEngine.Random.Range (0, 10) > 7) {
-					if (myCor != null) {
-						StopCoroutine (myCor);
+					if (fireCor != null) {
+						StopCoroutine (fireCor);
 					}
-					myCor = StartCoroutine (TankInFire (_hitPoint));
+					fireCor = StartCoroutine (TankInFire (_hitPoint));
 					textMassage = Localization.getLocalizedString ("inFire");
 				}
 			}
@@ -890,6 +895,7 @@ public class Tank_Controller : MonoBehaviour {
 			GameObject fireEff = transform.GetComponentInChildren<FireMark>().gameObject;
 			FastPoolManager.GetPool (111).FastDestroy (fireEff);
 			inFire = false;
+			Player_Controller.init.tankInFire--;
 		}
 		// Returns at once if the ammo rack already counted this kill.
 		KillTankData ();
@@ -987,6 +993,8 @@ public class Tank_Controller : MonoBehaviour {
 			if (inFire) {
 				GameObject fireEff = transform.GetComponentInChildren<FireMark>().gameObject;
 				FastPoolManager.GetPool (111).FastDestroy (fireEff);
+				inFire = false;
+				Player_Controller.init.tankInFire--;
 			}
 			// death is set inside KillTankData. This path does not set it again.
 			KillTankData ();
@@ -1164,6 +1172,7 @@ public class Tank_Controller : MonoBehaviour {
 			GameObject fireEff = transform.GetComponentInChildren<FireMark>().gameObject;
 			FastPoolManager.GetPool (111).FastDestroy (fireEff);
 			inFire = false;
+			Player_Controller.init.tankInFire--;
 		}
 		// This kill path skips KillTankData, so it leaves quests, the overall kill counter and
 		// death untouched.
@@ -1236,10 +1245,10 @@ public class Tank_Controller : MonoBehaviour {
 	}
 	public void HitBak()
 	{
-		if (myCor != null) {
-			StopCoroutine(myCor);
+		if (fireCor != null) {
+			StopCoroutine(fireCor);
 		}
-		myCor = StartCoroutine(TankInFire (toplivnibak.position));
+		fireCor = StartCoroutine(TankInFire (toplivnibak.position));
 	}
 	public void DestroyTank()
 	{
@@ -1263,6 +1272,7 @@ public class Tank_Controller : MonoBehaviour {
 			if(myCor!=null)
 			{
 				StopCoroutine(myCor);
+				Player_Controller.init.tankStay--;
 			}
 			myCor = StartCoroutine(Repair (10f, true));
 			for(int i = 0; i<5;i++)
@@ -1291,6 +1301,7 @@ public class Tank_Controller : MonoBehaviour {
 			if(myCor!=null)
 			{
 				StopCoroutine(myCor);
+				Player_Controller.init.tankStay--;
 			}
 			myCor = StartCoroutine(Repair (10f, false));
 			for(int i = 0; i<5;i++)

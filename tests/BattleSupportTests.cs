@@ -70,6 +70,8 @@ public class BattleSupportTests : Harness
             Do("wait 11");
             Assert.True(Hits() > shown, support);
         }
+        // The plane has flown its course and is back in its pool.
+        Assert.Null(Obj("Aeroplane(Clone)"));
         Assert.False(Obj("KatushaBtn").GetComponent<Button>().interactable);
         Tank_Controller next = Tanks().Last();
         Place("MinesBtn", next, 0);
@@ -81,6 +83,9 @@ public class BattleSupportTests : Harness
         Assert.Null(Obj("Mine(Clone)"));
         Assert.True(int.Parse(Shown("KillsText")) > kills);
         Do("click TankBtn");
+        // The ally set down where it drives to goes on shooting from there.
+        T34_Controller ally = Find<T34_Controller>();
+        ally.transform.position = ally.GetComponent<NavMeshAgent>().path.corners[1];
         Do("wait 30");
         Assert.Equal("0 0 0 0", string.Join(" ", Shown("ItemCount0"), Shown("ItemCount1"), Shown("ItemCount2"), Shown("ItemCount3")));
         Assert.True(Player_Controller.init.killedByTanks > 0);

@@ -66,6 +66,28 @@ public class BattleTests : Harness
         float before = Vector3.Distance(tank.transform.position, target);
         Do("wait 5");
         Assert.True(Vector3.Distance(tank.transform.position, target) < before - 5);
+        // A tank that lost its path stays, then sets out again.
+        tank.GetComponent<UnityEngine.AI.NavMeshAgent>().path = new UnityEngine.AI.NavMeshPath();
+        Vector3 stopped = tank.transform.position;
+        Do("wait 12");
+        Assert.True(Vector3.Distance(tank.transform.position, stopped) > 3);
+        // A level 6 tank near the gun takes it as target; reused from its pool it has the same stats and does so again.
+        Tank_Controller Near()
+        {
+            Tank_Controller[] others = UnityEngine.Object.FindObjectsOfType<Tank_Controller>();
+            Do("call Spawner_Controller SpawnTankByID 36");
+            Tank_Controller t = UnityEngine.Object.FindObjectsOfType<Tank_Controller>().Except(others).Single();
+            t.transform.position = BattleScene.GunPos + new Vector3(0, 0, 30);
+            Do("wait 3");
+            Assert.True(t.AttackState());
+            return t;
+        }
+        Tank_Controller elite = Near();
+        int armor = elite.GetArmor();
+        elite.GetDmg(10000, Vector3.one, false);
+        Do("wait 1");
+        Assert.Same(elite, Near());
+        Assert.Equal(armor, elite.GetArmor());
     }
 
     [Fact]
@@ -171,12 +193,20 @@ public class BattleTests : Harness
         }
         UnityEngine.Random.InitState(6);
         tanks[0].GetDmg(1000, HitToward(tanks[0], "Body/FuelTank"), false);
-        Assert.Equal(1, (int)Player_Controller.init.tankInFire);
         Assert.Contains("坦克起火了!", Screen());
         UnityEngine.Random.InitState(8);
         tanks[1].GetDmg(1, HitToward(tanks[1], "Body/Top/AmmoRack"), false);
         Assert.True(tanks[1].death);
         Assert.Contains("弹药架被引爆了!", Screen());
+        // A fire that starts during a track repair leaves the repair to finish.
+        tanks[2].HitRightTrack();
+        Do("wait 1");
+        UnityEngine.Random.InitState(6);
+        tanks[2].GetDmg(1, HitToward(tanks[2], "Body/FuelTank"), false);
+        Assert.Equal(1, (int)Player_Controller.init.tankInFire);
+        Do("wait 11");
+        Assert.True(tanks[2].GetComponent<UnityEngine.AI.NavMeshAgent>().enabled);
+        Assert.Equal(0, (int)Player_Controller.init.tankStay);
     }
 
     [Fact]
@@ -187,6 +217,16 @@ public class BattleTests : Harness
             d.myActiveQuests[0] = new Quest { myQType = Quest.TypeQuest.playGame, count = 1, reward = 3 };
             d.myActiveQuests[1] = new Quest { myQType = Quest.TypeQuest.killInRow, count = 5, progress = 2, reward = 4 };
         });
+        // Out of range but in sight, a tank set to attack without a target drops the attack.
+        Tank_Controller tank = Find<Tank_Controller>();
+        tank.transform.position = BattleScene.GunPos + new Vector3(0, 0, 70);
+        for (int i = 0; i < 75; i++)
+        {
+            tank.GetAggro();
+            Do("wait 0.03");
+        }
+        Do("wait 0.5");
+        Assert.False(tank.AttackState());
         Do("wait 45");
         Assert.True(int.Parse(Obj("HpText").GetComponent<Text>().text) < 500);
         Gun_Controller.init.hp = 1;

@@ -73,6 +73,8 @@ namespace UnityEngine.AI
             Vector3 flat = destination - pos;
             flat.y = 0f;
             transform.position = Vector3.MoveTowards(pos, destination, speed * Time.deltaTime);
+            // Arriving ends the path, as in Unity: hasPath turns false and no corners are left.
+            pathSet = transform.position != destination;
             if (speed > 0f && flat.sqrMagnitude > 1e-6f)
             {
                 Quaternion from = transform.rotation, to = Quaternion.LookRotation(flat);

@@ -6,7 +6,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
+        public Vector3 normal { get; set; }
         public Collider collider { get; internal set; }
         internal float distance;
     }
