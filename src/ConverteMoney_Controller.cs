@@ -12,16 +12,16 @@ public class ConverteMoney_Controller : MonoBehaviour {
         // The slider cannot exceed current gold, so the preview never goes negative.
         mySlider.maxValue = Core.myData.myGold;
         mySlider.value = 0;
-        goldTxt.text = Core.myData.myGold.ToString("0,0");
-        moneyTxt.text = Core.myData.myMoney.ToString("0,0");
+        goldTxt.text = Core.myData.myGold.ToString("#,0");
+        moneyTxt.text = Core.myData.myMoney.ToString("#,0");
     }
 
     public void ChoiceCountGBToConvere(float value)
     {
         countToConvert = (int)value;
-        goldTxt.text = (Core.myData.myGold - countToConvert).ToString("0,0");
+        goldTxt.text = (Core.myData.myGold - countToConvert).ToString("#,0");
         // Each gold gives 2000 money; converting 3 gold previews +6000.
-        moneyTxt.text = (Core.myData.myMoney + countToConvert * 2000).ToString("0,0");
+        moneyTxt.text = (Core.myData.myMoney + countToConvert * 2000).ToString("#,0");
     }
 
     public void Converte()

@@ -211,11 +211,13 @@ using SA.Common.Pattern;
             StartCoroutine(StartGameCameraMove());
          
             
-            // The "0,0" format adds group separators, so 1234567 shows as 1,234,567 in an
-            // invariant-style culture.
-            moneyTxt.text = myCoreData.myMoney.ToString("0,0");
-            goldTxt.text = myCoreData.myGold.ToString("0,0");
-            boxTxt.text = myCoreData.myBoxes.ToString("0,0");
+            // The "#,0" format adds group separators, so 1234567 shows as 1,234,567 in an
+            // invariant-style culture, and 7 shows as 7.
+            moneyTxt.text = myCoreData.myMoney.ToString("#,0");
+            goldTxt.text = myCoreData.myGold.ToString("#,0");
+            boxTxt.text = myCoreData.myBoxes.ToString("#,0");
+            moneyColor = moneyTxt.color;
+            goldColor = goldTxt.color;
          
             FindObjectOfType<RewardSystem>().ActivateRS();
 
@@ -321,12 +323,12 @@ using SA.Common.Pattern;
                     // The lerp factor grows each frame, so the number eases in and ends close to
                     // the target before the final snap.
                     oldMoney = Mathf.Lerp(oldMoney, myCoreData.myMoney, mTime);
-                    moneyTxt.text = oldMoney.ToString("0,0");
+                    moneyTxt.text = oldMoney.ToString("#,0");
                     mTime += Time.deltaTime;
                     yield return null;
                 }
                 oldMoney = myCoreData.myMoney;
-                moneyTxt.text = oldMoney.ToString("0,0");
+                moneyTxt.text = oldMoney.ToString("#,0");
 
             }
             if (_num == 1)
@@ -337,12 +339,12 @@ using SA.Common.Pattern;
                 while (mTime < 0.5f)
                 {
                     oldMoney = Mathf.Lerp(oldMoney, myCoreData.myGold, mTime);
-                    goldTxt.text = oldMoney.ToString("0,0");
+                    goldTxt.text = oldMoney.ToString("#,0");
                     mTime += Time.deltaTime;
                     yield return null;
                 }
                 oldMoney = myCoreData.myGold;
-                goldTxt.text = oldMoney.ToString("0,0");
+                goldTxt.text = oldMoney.ToString("#,0");
             }
             if (_num == 2)
             {
@@ -361,6 +363,9 @@ using SA.Common.Pattern;
                 boxTxt.text = oldMoney.ToString("0");
             }
         }
+        // The counters' own colours, kept at Start, so a blink that starts during another never
+        // takes red for them.
+        Color moneyColor, goldColor;
         /// <summary>
         /// Blinks the counter red for 10 steps of 0.1 s (1 s in total). The last step is odd, so
         /// the text always ends on its original colour. Only 0 (money) and 1 (gold) are handled.
@@ -371,7 +376,7 @@ using SA.Common.Pattern;
 
         if (_num == 0)
         {
-            mColor = moneyTxt.color;
+            mColor = moneyColor;
 
             moneyAnimation.Play("AnimateRotate");
             for (int i = 0; i < 10; i++)
@@ -396,7 +401,7 @@ using SA.Common.Pattern;
         }
         if (_num == 1)
         {
-            mColor = goldTxt.color;
+            mColor = goldColor;
 
             goldAnimation.Play("AnimateRotate");
             for (int i = 0; i < 10; i++)

@@ -128,7 +128,7 @@ public class GarageEconomyTests : Harness
         Assert.InRange(shown, 2001, 3499);
         Do("click BuyItem4");
         Do("wait 1");
-        Assert.Equal(new[] { "2,000", "05", "1" }, new[] { Shown("MoneyTxt"), Shown("GoldTxt"), Shown("BoxTxt") });
+        Assert.Equal(new[] { "2,000", "5", "1" }, new[] { Shown("MoneyTxt"), Shown("GoldTxt"), Shown("BoxTxt") });
         Assert.Contains("\"myMoney\":2000,\"myGold\":5,\"myBoxes\":1,", Saved);
         Assert.Contains("\"myItems\":[1,0,0,0]", Saved);
         Do("click BuyItem2");
@@ -203,10 +203,10 @@ public class GarageEconomyTests : Harness
         Open(new SaveDataClass { myMoney = 1000, myGold = 10 });
         Do("click MoneyPlus");
         GameObject.Find("ConvertSlider").GetComponent<Slider>().value = 3;
-        Assert.Equal(new[] { "07", "7,000" }, new[] { Shown("ConvertPanel/GoldTxt"), Shown("ConvertPanel/MoneyTxt") });
+        Assert.Equal(new[] { "7", "7,000" }, new[] { Shown("ConvertPanel/GoldTxt"), Shown("ConvertPanel/MoneyTxt") });
         Do("click ConvertOk");
         Do("wait 1");
-        Assert.Equal(new[] { "7,000", "07" }, new[] { Shown("Counters/Money/MoneyIcon/MoneyTxt"), Shown("Counters/Gold/GoldIcon/GoldTxt") });
+        Assert.Equal(new[] { "7,000", "7" }, new[] { Shown("Counters/Money/MoneyIcon/MoneyTxt"), Shown("Counters/Gold/GoldIcon/GoldTxt") });
         Assert.Equal(0f, GameObject.Find("ConvertSlider").GetComponent<Slider>().value);
         Assert.Contains("\"myMoney\":7000,\"myGold\":7,", Saved);
     }

@@ -133,7 +133,7 @@ public class GarageServicesTests : Harness
         Do("click AdGold");
         for (int i = 0; i < 6; i++) Do("click QuestAdBtn0");
         Do("wait 1");
-        Assert.Equal((gold + 2).ToString("00"), Shown("GoldTxt"));
+        Assert.Equal((gold + 2).ToString(), Shown("GoldTxt"));
         Assert.NotEqual("", Shown("Quest4/Description"));
         Core.LoadData();
         Assert.Equal(gold + 2, (int)Core.myData.myGold);

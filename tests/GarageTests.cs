@@ -17,7 +17,7 @@ public class GarageTests : Harness
         Do("wait 1");
         Hungar_Camera cam = Find<Hungar_Camera>();
         Assert.Equal(1, (int)cam.currentGun.ID);
-        Assert.Equal(new[] { "12,345", "67", "03" }, new[] { Shown("MoneyTxt"), Shown("GoldTxt"), Shown("BoxTxt") });
+        Assert.Equal(new[] { "12,345", "67", "3" }, new[] { Shown("MoneyTxt"), Shown("GoldTxt"), Shown("BoxTxt") });
         Assert.NotNull(GameObject.Find("Gun1/SelectedMark"));
         Assert.Null(GameObject.Find("Gun0/SelectedMark"));
         Assert.NotNull(GameObject.Find("Gun2/NotBuyedMark"));
