@@ -434,6 +434,8 @@ using SA.Common.Pattern;
         public void SwitchCanToBoxe(bool value)
         {
             StopAllCoroutines();
+            // A box opened but not yet rewarded gets its reward now, as its delay was just stopped.
+            if (openingBoxStage && !rewardWindow.activeSelf) StartCoroutine(BoxAnimationDelay(0));
             string animation = value ? "Box": "Gun";
                 GetComponent<Animation>().CrossFade(animation);
 
@@ -999,6 +1001,7 @@ using SA.Common.Pattern;
         if (tempTankShow != null)
         {
             FastPoolManager.GetPool(tempTankShow).FastDestroy(tempTankShow);
+            tempTankShow = null;
         }
         if (boxGo != null) return;
 
@@ -1395,6 +1398,7 @@ using SA.Common.Pattern;
         if (tempTankShow != null)
         {
             FastPoolManager.GetPool(tempTankShow).FastDestroy(tempTankShow);
+            tempTankShow = null;
         }
         if (_id == 100)
         {

@@ -195,6 +195,14 @@ public class GarageEconomyTests : Harness
         Assert.Null(GameObject.Find("BoxRewardWindow"));
         Assert.Equal(0, Core.myData.myBoxes);
         Assert.Equal(30, Core.myData.myGold);
+        // Leaving the box view while a box opens still gives its reward.
+        Core.myData.myBoxes = 1;
+        Do("click BoxesToggle");
+        Do("click BoxesToggle");
+        Do("click OpenBoxBtn");
+        Do("click BoxesToggle");
+        Do("wait 0.1");
+        Assert.NotNull(GameObject.Find("BoxRewardWindow"));
     }
 
     [Fact]
