@@ -48,6 +48,7 @@ public class GarageServicesTests : Harness
         Assert.Equal(new[] { "灵敏度: 3.0", "灵敏度: 5.0" }, new[] { Shown("SenseTxt"), Shown("SensArcadeTxt") });
         Assert.Equal(1, GameObject.Find("VolumeSample").GetComponent<AudioSource>().playCount);
         Assert.Equal((1, 0.5f), (PlayerPrefs.GetInt("Controller"), PlayerPrefs.GetFloat("Sense_Arcade")));
+        Assert.DoesNotContain("Exception", Logged("click SettingsClose", "click SettingsBtn"));
         Core.LoadData();
         GameSettings s = Core.myData.settings;
         Assert.Equal((200f, 0.4f, 9f, 0.3f, 2, 3), (s.controllersScale, s.controllersColor, s.contollerSense, s.Volume, s.GraphicQuality, s.ScreenOrientation));
