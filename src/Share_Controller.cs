@@ -32,24 +32,21 @@ public class Share_Controller : MonoBehaviour {
   public void ShareByInt(int _share) {
     // Gold is read before any award so SuccesfullBuy gets the amount from before this share.
     int myGold = (int)Core.myData.myGold;
-    if (_share < 5) {
-      Core.myData.shareInfo[_share] += 1;
-      Core.SaveData();
-    }
 
+    // Each share method counts the share and saves, so a count of 1 is the first share.
     switch (_share) {
       case 0:
         InstaShare();
-        if (Core.myData.shareInfo[0] > 0) { return; } else { Core.myData.myGold += 5; } break;
+        if (Core.myData.shareInfo[0] > 1) { return; } else { Core.myData.myGold += 5; } break;
       case 1:
         TwitterShare();
-        if (Core.myData.shareInfo[1] > 0) { return; } else { Core.myData.myGold += 5; } break;
+        if (Core.myData.shareInfo[1] > 1) { return; } else { Core.myData.myGold += 5; } break;
       case 2:
         GoogleShare();
-        if (Core.myData.shareInfo[2] > 0) { return; } else { Core.myData.myGold += 5; } break;
+        if (Core.myData.shareInfo[2] > 1) { return; } else { Core.myData.myGold += 5; } break;
       case 3:
         ShareFB();
-        if (Core.myData.shareInfo[3] > 0) { return; } else { Core.myData.myGold += 5; } break;
+        if (Core.myData.shareInfo[3] > 1) { return; } else { Core.myData.myGold += 5; } break;
       case 4:
         // Calls the static ShowMsg on the activity class before the WhatsApp share opens.
         AndroidJavaClass jc = new AndroidJavaClass("com.bratelio.zspbmn.MainActivity");

@@ -113,13 +113,13 @@ public class GarageServicesTests : Harness
         Do("wait 1");
         Assert.Equal(new[] { "[insta]", "[twi]", "Google+", "[facebook.katana]", "[whatsapp]" },
             AndroidSocialGate.shares.Select(s => s.Split(' ').First(w => w.StartsWith("[") || w == "Google+")));
-        Assert.Equal("15", Shown("GoldTxt"));
+        Assert.Equal("35", Shown("GoldTxt"));
         Do("click ShareWhatsApp");
-        Do("click ShareWhatsApp");
+        Do("click ShareInstagram");
         Do("wait 1");
         Core.LoadData();
-        Assert.Equal(new[] { 2, 2, 2, 2, 6 }, Core.myData.shareInfo);
-        Assert.Equal(20, (int)Core.myData.myGold);
+        Assert.Equal(new[] { 2, 1, 1, 1, 2 }, Core.myData.shareInfo);
+        Assert.Equal(40, (int)Core.myData.myGold);
     }
 
     [Fact]
