@@ -167,8 +167,8 @@ public class EndGamePanel_Controller : MonoBehaviour
         {
             boxes = Mathf.Lerp(boxes, expSumAfter, all);
 
-            statsTxt[5].text = boxes.ToString("0.0") + " / " + (float) ((expIterAfter+1)*(expIterAfter) * 100);
-            expirienceBar.fillAmount = (boxes) / ((expIterAfter + 1)*(expIterAfter) * 100);
+            statsTxt[5].text = boxes.ToString("0.0") + " / " + (float) (expIterAfter * expIterAfter * 100);
+            expirienceBar.fillAmount = (boxes) / (expIterAfter * expIterAfter * 100);
             all += Time.deltaTime;
             yield return null;
         }

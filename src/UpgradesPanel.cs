@@ -50,7 +50,7 @@ public class UpgradesPanel : MonoBehaviour {
         topLevel.text = Localization.getLocalizedString("lvl")+": "+level;
 
         if (_animation)
-            StartCoroutine(MovePanel(progress, (level + 1) * level * 100));
+            StartCoroutine(MovePanel(progress, level * level * 100));
     }
     public void AnimateOneSkill(int _n) {
         mySkillNames[_n].transform.parent.GetComponent<Animation>().Play("AnimateScale");

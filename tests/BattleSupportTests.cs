@@ -110,7 +110,9 @@ public class BattleSupportTests : Harness
         Assert.Equal("等级: 2", Shown("Level"));
         Assert.Equal("x1", Shown("BoxText"));
         Assert.Equal("金币 -  60", Shown("Money"));
+        Assert.EndsWith(" / 400", Shown("ExpProgress"));
         Core.LoadData();
+        Assert.False(Core.myData.achivementsBase[16]);
         Assert.Equal(60, Core.myData.myMoney);
         Assert.Equal(1, Core.myData.myBoxes);
         Assert.Equal(1, Core.myData.myGunsFreePoints[0]);

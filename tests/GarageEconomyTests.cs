@@ -71,10 +71,13 @@ public class GarageEconomyTests : Harness
         var data = new SaveDataClass();
         data.myGunsFreePoints[0] = 1;
         data.myGunsUpgrades[0, 3] = 20;
+        data.myGunsProgress[0] = 150;
         Open(data);
         Do("call Hungar_Camera SelectGun 0");
         Do("click UpdToggle");
         Assert.Equal("1", Shown("FreePointsTxt"));
+        Do("wait 1");
+        Assert.Equal("50 / 400", Shown("ProgressText"));
         Assert.Equal("满级", Shown("UpgradeBtn3/Label"));
         Do("click UpgradeBtn0");
         Assert.Equal("伤害: 105±10%", Shown("Skill0/Name"));
