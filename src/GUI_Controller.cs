@@ -121,9 +121,9 @@ public class GUI_Controller : MonoBehaviour
         {
             itemsCount[i].text = myCoreData.myItems[i].ToString();
         }
-        // The volume at scene start is stored so that switching sound back on from the pause menu
-        // restores this level rather than full volume.
-        PlayerPrefs.SetFloat("OldVolume", AudioListener.volume);
+        // The settings volume is stored so that switching sound back on from the pause menu
+        // restores it, even when the sound was switched off in an earlier round.
+        PlayerPrefs.SetFloat("OldVolume", myCoreData.settings.Volume);
         myCamCon = CameraController.init;
         // Hides the second button and the first text under the pause menu; this depends on their
         // order in the hierarchy.

@@ -226,6 +226,9 @@ public class BattleTests : Harness
         Assert.Equal(0, Time.timeScale);
         Find<Toggle>().isOn = false;
         Assert.Equal(0, AudioListener.volume);
+        Do("call GUI_Controller RestartRound");
+        Do("wait 1");
+        Do("click PauseBtn");
         Do("call GUI_Controller VolumeOnOff true");
         Assert.Equal(1, AudioListener.volume);
         Do("click ResumeBtn");
