@@ -33,13 +33,13 @@ public class Ads_Controller : MonoBehaviour
         {
             // WaitForSeconds uses scaled time, so this timer pauses while timeScale is zero.
             yield return new WaitForSeconds(30);
-            playTime += 60;
+            playTime += 30;
         }
     }
 
 	private void Start()
     {
-        if (!loaded)
+        if (init == null)
         {
             // Survives scene loads, so the play timer keeps running across scenes.
             DontDestroyOnLoad(this.gameObject);

@@ -61,7 +61,8 @@ public class RewardSystem : MonoBehaviour {
             rewardPanel.SetActive(false);
             
             Debug.Log("Same Day");
-        }else  if (myInts[1] == lastDay + 1) {
+        }else  if (myInts[1] == lastDay + 1 && myInts[0] == lastYear
+            || myInts[1] == 2 && myInts[0] == lastYear + 1 && lastDay == new System.DateTime(lastYear, 12, 31).DayOfYear + 1) {
             int goldBeforeAdding = Core.myData.myGold;
             
             Debug.Log("Next Day: " + Core.myData.dayCountPlay);
@@ -74,9 +75,9 @@ public class RewardSystem : MonoBehaviour {
             // Receives the gold total from before the bonus is added below.
             Hungar_Camera.init.SuccesfullBuy(goldBeforeAdding, 1);
             rewardPanel.SetActive(true);
-            Core.myData.dayCountPlay++;
+            Core.myData.dayCountPlay = Mathf.Min(Core.myData.dayCountPlay + 1, 7);
             // The bonus grows with the streak: dayCountPlay going from 2 to 3 gives (3 + 1) * 5 =
-            // 20 gold.
+            // 20 gold; the streak stops at 7.
             Core.myData.myGold += (Core.myData.dayCountPlay + 1) * 5;
 
             PlayerPrefs.SetInt("Y", myInts[0]);
@@ -98,8 +99,7 @@ public class RewardSystem : MonoBehaviour {
             Debug.Log("qcs");
 
         }
-        // The streak is capped at 7. This runs after the save above, so the capped value is only
-        // kept in memory.
+        // The streak is capped at 7; a larger count can only come from an older save.
         if (Core.myData.dayCountPlay > 7) {
             Core.myData.dayCountPlay = 7;
         }

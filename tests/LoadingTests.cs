@@ -57,6 +57,6 @@ public class LoadingTests : Harness
         Assert.Same(Ads_Controller.init, ads);
         Assert.Single(Object.FindObjectsOfType<Ads_Controller>());
         Do("wait 30");
-        Assert.Equal(60f, ads.playTime);
+        Assert.Equal(30f, ads.playTime);
     }
 }
