@@ -71,10 +71,13 @@ public class GarageEconomyTests : Harness
         var data = new SaveDataClass();
         data.myGunsFreePoints[0] = 1;
         data.myGunsUpgrades[0, 3] = 20;
+        data.myGunsProgress[0] = 150;
         Open(data);
         Do("call Hungar_Camera SelectGun 0");
         Do("click UpdToggle");
         Assert.Equal("1", Shown("FreePointsTxt"));
+        Do("wait 1");
+        Assert.Equal("50 / 400", Shown("ProgressText"));
         Assert.Equal("满级", Shown("UpgradeBtn3/Label"));
         Do("click UpgradeBtn0");
         Assert.Equal("伤害: 105±10%", Shown("Skill0/Name"));
@@ -128,7 +131,7 @@ public class GarageEconomyTests : Harness
         Assert.InRange(shown, 2001, 3499);
         Do("click BuyItem4");
         Do("wait 1");
-        Assert.Equal(new[] { "2,000", "05", "1" }, new[] { Shown("MoneyTxt"), Shown("GoldTxt"), Shown("BoxTxt") });
+        Assert.Equal(new[] { "2,000", "5", "1" }, new[] { Shown("MoneyTxt"), Shown("GoldTxt"), Shown("BoxTxt") });
         Assert.Contains("\"myMoney\":2000,\"myGold\":5,\"myBoxes\":1,", Saved);
         Assert.Contains("\"myItems\":[1,0,0,0]", Saved);
         Do("click BuyItem2");
@@ -195,6 +198,14 @@ public class GarageEconomyTests : Harness
         Assert.Null(GameObject.Find("BoxRewardWindow"));
         Assert.Equal(0, Core.myData.myBoxes);
         Assert.Equal(30, Core.myData.myGold);
+        // Leaving the box view while a box opens still gives its reward.
+        Core.myData.myBoxes = 1;
+        Do("click BoxesToggle");
+        Do("click BoxesToggle");
+        Do("click OpenBoxBtn");
+        Do("click BoxesToggle");
+        Do("wait 0.1");
+        Assert.NotNull(GameObject.Find("BoxRewardWindow"));
     }
 
     [Fact]
@@ -203,10 +214,10 @@ public class GarageEconomyTests : Harness
         Open(new SaveDataClass { myMoney = 1000, myGold = 10 });
         Do("click MoneyPlus");
         GameObject.Find("ConvertSlider").GetComponent<Slider>().value = 3;
-        Assert.Equal(new[] { "07", "7,000" }, new[] { Shown("ConvertPanel/GoldTxt"), Shown("ConvertPanel/MoneyTxt") });
+        Assert.Equal(new[] { "7", "7,000" }, new[] { Shown("ConvertPanel/GoldTxt"), Shown("ConvertPanel/MoneyTxt") });
         Do("click ConvertOk");
         Do("wait 1");
-        Assert.Equal(new[] { "7,000", "07" }, new[] { Shown("Counters/Money/MoneyIcon/MoneyTxt"), Shown("Counters/Gold/GoldIcon/GoldTxt") });
+        Assert.Equal(new[] { "7,000", "7" }, new[] { Shown("Counters/Money/MoneyIcon/MoneyTxt"), Shown("Counters/Gold/GoldIcon/GoldTxt") });
         Assert.Equal(0f, GameObject.Find("ConvertSlider").GetComponent<Slider>().value);
         Assert.Contains("\"myMoney\":7000,\"myGold\":7,", Saved);
     }

@@ -48,6 +48,7 @@ public class GarageServicesTests : Harness
         Assert.Equal(new[] { "灵敏度: 3.0", "灵敏度: 5.0" }, new[] { Shown("SenseTxt"), Shown("SensArcadeTxt") });
         Assert.Equal(1, GameObject.Find("VolumeSample").GetComponent<AudioSource>().playCount);
         Assert.Equal((1, 0.5f), (PlayerPrefs.GetInt("Controller"), PlayerPrefs.GetFloat("Sense_Arcade")));
+        Assert.DoesNotContain("Exception", Logged("click SettingsClose", "click SettingsBtn"));
         Core.LoadData();
         GameSettings s = Core.myData.settings;
         Assert.Equal((200f, 0.4f, 9f, 0.3f, 2, 3), (s.controllersScale, s.controllersColor, s.contollerSense, s.Volume, s.GraphicQuality, s.ScreenOrientation));
@@ -112,13 +113,13 @@ public class GarageServicesTests : Harness
         Do("wait 1");
         Assert.Equal(new[] { "[insta]", "[twi]", "Google+", "[facebook.katana]", "[whatsapp]" },
             AndroidSocialGate.shares.Select(s => s.Split(' ').First(w => w.StartsWith("[") || w == "Google+")));
-        Assert.Equal("15", Shown("GoldTxt"));
+        Assert.Equal("35", Shown("GoldTxt"));
         Do("click ShareWhatsApp");
-        Do("click ShareWhatsApp");
+        Do("click ShareInstagram");
         Do("wait 1");
         Core.LoadData();
-        Assert.Equal(new[] { 2, 2, 2, 2, 6 }, Core.myData.shareInfo);
-        Assert.Equal(20, (int)Core.myData.myGold);
+        Assert.Equal(new[] { 2, 1, 1, 1, 2 }, Core.myData.shareInfo);
+        Assert.Equal(40, (int)Core.myData.myGold);
     }
 
     [Fact]
@@ -133,7 +134,7 @@ public class GarageServicesTests : Harness
         Do("click AdGold");
         for (int i = 0; i < 6; i++) Do("click QuestAdBtn0");
         Do("wait 1");
-        Assert.Equal((gold + 2).ToString("00"), Shown("GoldTxt"));
+        Assert.Equal((gold + 2).ToString(), Shown("GoldTxt"));
         Assert.NotEqual("", Shown("Quest4/Description"));
         Core.LoadData();
         Assert.Equal(gold + 2, (int)Core.myData.myGold);
