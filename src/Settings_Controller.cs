@@ -40,7 +40,7 @@ public class Settings_Controller : MonoBehaviour {
     [SerializeField] private Text restoreText;
     SaveDataClass myOldData;
     SaveDataClass myCurrentData;
-    GameObject[] debugThings;
+    bool debugThingsOff;
 
     void OnEnable()
     {
@@ -79,14 +79,24 @@ public class Settings_Controller : MonoBehaviour {
         loadBtn.GetComponentInChildren<Text>().text = Localization.getLocalizedString("load");
         restoreBtn.GetComponentInChildren<Text>().text = Localization.getLocalizedString("find");
 
-        //off debug things; Find sees only active objects, so they are found once and kept
-        if (debugThings == null)
-            debugThings = new[] { GameObject.Find("Languages"), GameObject.Find("ResetTutorial"), GameObject.Find("GPS"),
-                GameObject.Find("Rus"), GameObject.Find("Eng"), GameObject.Find("Spa"), GameObject.Find("Jap"), GameObject.Find("Kor"),
-                GameObject.Find("GetAccs"), GameObject.Find("ClearAccs"), GameObject.Find("Reset"), GameObject.Find("RetriveToken"),
-                GameObject.Find("Orient_Top_Txt"), GameObject.Find("reset_Txt") };
-        foreach (GameObject debugThing in debugThings)
-            debugThing.SetActive(false);
+        //off debug things, on the first opening: once hidden they stay hidden, and Find sees only active objects
+        if (debugThingsOff)
+            return;
+        debugThingsOff = true;
+        GameObject.Find("Languages").SetActive(false);
+        GameObject.Find("ResetTutorial").SetActive(false);
+        GameObject.Find("GPS").SetActive(false);
+        GameObject.Find("Rus").SetActive(false);
+        GameObject.Find("Eng").SetActive(false);
+        GameObject.Find("Spa").SetActive(false);
+        GameObject.Find("Jap").SetActive(false);
+        GameObject.Find("Kor").SetActive(false);
+        GameObject.Find("GetAccs").SetActive(false);
+        GameObject.Find("ClearAccs").SetActive(false);
+        GameObject.Find("Reset").SetActive(false);
+        GameObject.Find("RetriveToken").SetActive(false);
+        GameObject.Find("Orient_Top_Txt").SetActive(false);
+        GameObject.Find("reset_Txt").SetActive(false);
     }
 
 
