@@ -180,9 +180,7 @@ public class BattleSupportTests : Harness
     {
         Battle();
         // The bot's shot can reach a tank in the frame it is taken from the pool, before its Start.
-        Tank_Controller[] before = UnityEngine.Object.FindObjectsOfType<Tank_Controller>();
-        Do("call Spawner_Controller SpawnTankByID 3");
-        Tank_Controller fresh = UnityEngine.Object.FindObjectsOfType<Tank_Controller>().Except(before).Single();
+        Tank_Controller fresh = SpawnTank(3);
         fresh.GetDmg(1000, Vector3.one, false);
         Assert.True(fresh.death);
         Do("bot");

@@ -74,9 +74,7 @@ public class BattleTests : Harness
         // A level 6 tank near the gun takes it as target; reused from its pool it has the same stats and does so again.
         Tank_Controller Near()
         {
-            Tank_Controller[] others = UnityEngine.Object.FindObjectsOfType<Tank_Controller>();
-            Do("call Spawner_Controller SpawnTankByID 36");
-            Tank_Controller t = UnityEngine.Object.FindObjectsOfType<Tank_Controller>().Except(others).Single();
+            Tank_Controller t = SpawnTank(36);
             t.transform.position = BattleScene.GunPos + new Vector3(0, 0, 30);
             Do("wait 3");
             Assert.True(t.AttackState());

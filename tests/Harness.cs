@@ -1,6 +1,7 @@
 // Test helper: a fresh save folder per test, the host's start, and its typed commands.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,14 @@ public abstract class Harness : IDisposable
     protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
 
     protected static GameObject Obj(string name) { return GameObject.Find(name); }
+
+    /// <summary>The tank that Spawner_Controller.SpawnTankByID takes from pool id, as its typed call does.</summary>
+    protected static Tank_Controller SpawnTank(int id)
+    {
+        Tank_Controller[] before = UnityEngine.Object.FindObjectsOfType<Tank_Controller>();
+        Program.Command("call Spawner_Controller SpawnTankByID " + id);
+        return UnityEngine.Object.FindObjectsOfType<Tank_Controller>().Except(before).Single();
+    }
 
     /// <summary>The text an active Text object shows.</summary>
     protected static string Shown(string name) { return Obj(name).GetComponent<UnityEngine.UI.Text>().text; }
