@@ -481,7 +481,7 @@ using SA.Common.Pattern;
             Core.SaveData();
             // Passing the count plus one makes the box counter animate down from its previous
             // value.
-            SuccesfullBuy((int)myCoreData.myBoxes+1, 2);
+            SuccesfullBuy(myCoreData.myBoxes+1, 2);
            boxGo.GetComponent<Animation>().Play();
         
             // The reward waits 2.3 s so it appears after the box animation.
@@ -517,7 +517,7 @@ using SA.Common.Pattern;
             if (roll <= 31)
             {
                 num = 0;
-                int mMoney = (int)myCoreData.myMoney;
+                int mMoney = myCoreData.myMoney;
                 // Integer Random.Range excludes the upper bound, so money is 2000–19999, gold
                 // 2–19, items 0 and 1 are 3–29, and items 2 and 3 are 2–19.
                 num2 = Random.Range(2000, 20000);
@@ -528,7 +528,7 @@ using SA.Common.Pattern;
             else if (roll > 31 && roll <= 56)
             {
                 num = 1;
-                int mGold =(int)myCoreData.myGold;
+                int mGold =myCoreData.myGold;
                 num2 = Random.Range(2, 20);
                 myCoreData.myGold += (int)num2;
                 SuccesfullBuy(mGold, 1);
@@ -652,7 +652,7 @@ using SA.Common.Pattern;
                 if (myCoreData.myGunSkins[type, num3] > 0)
                 {
                     getMsg = Localization.getLocalizedString("dublicat");
-                    int mGold = (int)myCoreData.myGold;
+                    int mGold = myCoreData.myGold;
                     myCoreData.myGold += 20;
                     SuccesfullBuy(mGold, 1);
                     canBuyGold = true;
@@ -689,7 +689,7 @@ using SA.Common.Pattern;
         public void BuySkin()
         {
             int buyPrice = (int)currentGun.skinPrices[selectedSkin];
-            int mMoney = (int)myCoreData.myGold;
+            int mMoney = myCoreData.myGold;
             if (Core.BuyGold(buyPrice))
             {
                 // Skin states per gun are 0 not owned, 1 owned, 2 equipped. Any equipped skin
@@ -726,7 +726,7 @@ using SA.Common.Pattern;
                 case 0:
                     if (myCoreData.myMoney >= 1500)
                     {
-                mMoney = (int)myCoreData.myMoney;
+                mMoney = myCoreData.myMoney;
                 myCoreData.myMoney -= 1500;
                         myCoreData.myItems[_num]++;
                         Core.SaveData();
@@ -741,7 +741,7 @@ using SA.Common.Pattern;
                 case 1:
                     if (myCoreData.myMoney >= 2000)
                     {
-                             mMoney = (int)myCoreData.myMoney;
+                             mMoney = myCoreData.myMoney;
                         myCoreData.myMoney -= 2000;
                         myCoreData.myItems[_num]++;
                         Core.SaveData();
@@ -756,7 +756,7 @@ using SA.Common.Pattern;
                 case 2:
                     if (myCoreData.myMoney >= 3000)
                     {
-                    mMoney =(int)myCoreData.myMoney;
+                    mMoney =myCoreData.myMoney;
 
                         myCoreData.myMoney -= 3000;
                         myCoreData.myItems[_num]++;
@@ -772,7 +772,7 @@ using SA.Common.Pattern;
                 case 3:
                     if (myCoreData.myMoney >= 1000)
                     {
-                    mMoney = (int)myCoreData.myMoney;
+                    mMoney = myCoreData.myMoney;
 
                     myCoreData.myMoney -= 1000;
                         myCoreData.myItems[_num]++;
@@ -787,8 +787,8 @@ using SA.Common.Pattern;
                 case 4:
                     if (myCoreData.myGold >= 20)
                     {
-                    mMoney = (int)myCoreData.myGold;
-                    int mBoxes = (int)myCoreData.myBoxes;
+                    mMoney = myCoreData.myGold;
+                    int mBoxes = myCoreData.myBoxes;
 
                     myCoreData.myGold -= 20;
                         myCoreData.myBoxes++;
@@ -907,13 +907,13 @@ using SA.Common.Pattern;
                         // "GettedGift" is unset, so it is paid once per install.
                         if (PlayerPrefs.GetString("GettedGift") == string.Empty)
                         {
-                            int oldValue = (int)myCoreData.myBoxes;
+                            int oldValue = myCoreData.myBoxes;
                             myCoreData.myBoxes += 3;
                             SuccesfullBuy(oldValue, 2);
-                            oldValue = (int)myCoreData.myGold;
+                            oldValue = myCoreData.myGold;
                             myCoreData.myGold += 50;
                             SuccesfullBuy(oldValue, 1);
-                            oldValue = (int)myCoreData.myMoney;
+                            oldValue = myCoreData.myMoney;
                             myCoreData.myMoney += 10000;
                             Core.SaveData();
                             SuccesfullBuy(oldValue, 0);
@@ -1105,7 +1105,7 @@ using SA.Common.Pattern;
             }
              string[] shellData = { Core.myData.myGunsAmmo[(int)currentGun.ID,1].ToString(), Core.myData.myGunsAmmo[(int)currentGun.ID,2].ToString(), Core.myData.myGunsAmmo[(int)currentGun.ID,3].ToString() };
              myPanel.UpdateShellPanel(shellData);
-            myPanel.LoadDATA((int)myCoreData.guns[(int)currentGun.ID], data2);
+            myPanel.LoadDATA(myCoreData.guns[(int)currentGun.ID], data2);
         }
 
         public void OpenBuyWindow()
@@ -1149,7 +1149,7 @@ using SA.Common.Pattern;
             if (myCoreData.guns[(int)currentGun.ID] > 0)
                 return;
        
-            int mMoney = (int)myCoreData.myMoney;
+            int mMoney = myCoreData.myMoney;
 
             if (myCoreData.guns[(int)currentGun.ID - 1] <= 0)
             {
@@ -1225,7 +1225,7 @@ using SA.Common.Pattern;
             {
                 num = 2;
             }
-            int mMoney = (int)myCoreData.myMoney;
+            int mMoney = myCoreData.myMoney;
             if (Core.Buy((_shellNum + 1) * 100 * _count))
             {
                 myCoreData.myGunsAmmo[(int)currentGun.ID, _shellNum] += _count;
