@@ -502,154 +502,154 @@ using SA.Common.Pattern;
 
         /// <summary>
         /// Rolls the box reward. roll lies in [0,100), which gives about: money 31%, gold 25%, item
-        /// 0, item 1 and item 2 10% each, a skin 4%, item 3 10%. num is the reward index passed to
-        /// the reward window and num2 is the amount.
+        /// 0, item 1 and item 2 10% each, a skin 4%, item 3 10%. reward is the index passed to the
+        /// reward window and amount is how many are given.
         /// </summary>
         IEnumerator BoxAnimationDelay(float _t)
         {
             yield return new WaitForSeconds(_t);
             float roll = Random.Range(0, 100f);
 
-            int num = Random.Range(0, 10);
-            float num2 = Random.Range(0, 100);
+            int reward = Random.Range(0, 10);
+            float amount = Random.Range(0, 100);
             bool canBuyGold = false;
             string getMsg = string.Empty;
             if (roll <= 31)
             {
-                num = 0;
+                reward = 0;
                 int mMoney = myCoreData.myMoney;
                 // Integer Random.Range excludes the upper bound, so money is 2000–19999, gold
                 // 2–19, items 0 and 1 are 3–29, and items 2 and 3 are 2–19.
-                num2 = Random.Range(2000, 20000);
-                myCoreData.myMoney += (int)num2;
+                amount = Random.Range(2000, 20000);
+                myCoreData.myMoney += (int)amount;
                 SuccesfullBuy(mMoney, 0);
                 getMsg = Localization.getLocalizedString("get_money");
             }
             else if (roll > 31 && roll <= 56)
             {
-                num = 1;
+                reward = 1;
                 int mGold =myCoreData.myGold;
-                num2 = Random.Range(2, 20);
-                myCoreData.myGold += (int)num2;
+                amount = Random.Range(2, 20);
+                myCoreData.myGold += (int)amount;
                 SuccesfullBuy(mGold, 1);
                 getMsg = Localization.getLocalizedString("get_gold");
             }
             else if (roll > 56 && roll <= 66)
             {
-                num = 2;
-                num2 = Random.Range(3, 30);
-                myCoreData.myItems[0] += (int)num2;
+                reward = 2;
+                amount = Random.Range(3, 30);
+                myCoreData.myItems[0] += (int)amount;
                 getMsg = Localization.getLocalizedString("get_as");
             }
             else if (roll > 66 && roll <= 76)
             {
-                num = 3;
-                num2 = Random.Range(3, 30);
-                myCoreData.myItems[1] += (int)num2;
+                reward = 3;
+                amount = Random.Range(3, 30);
+                myCoreData.myItems[1] += (int)amount;
                getMsg = Localization.getLocalizedString("get_tank");
             }
             else if (roll > 76 && roll <= 86)
             {
-                num = 4;
-                num2 = Random.Range(2, 20);
-                myCoreData.myItems[2] += (int)num2;
+                reward = 4;
+                amount = Random.Range(2, 20);
+                myCoreData.myItems[2] += (int)amount;
                 getMsg = Localization.getLocalizedString("get_kat");
             }
             else if (roll > 86 && roll <= 90)
             {
-                num2 = 0;
-                // type 0–3 picks the gun and num3 1–4 picks the skin slot, so num = 5 + type*4 +
-                // (num3-1); for example type 2 and slot 3 give 15. Slot 0 is never rolled.
+                amount = 0;
+                // type 0–3 picks the gun and skinSlot 1–4 picks the skin slot, so reward = 5 +
+                // type*4 + (skinSlot-1); for example type 2 and slot 3 give 15. Slot 0 is never rolled.
                 int type = Random.Range(0, 4);
-                int num3 = Random.Range(1, 5);
-                if (type == 0&&num3==1)
+                int skinSlot = Random.Range(1, 5);
+                if (type == 0&&skinSlot==1)
                 {
-                    num = 5;
+                    reward = 5;
                     getMsg = Localization.getLocalizedString("get_skin_45") + "1";
                 }
-                if (type == 0 && num3 == 2)
+                if (type == 0 && skinSlot == 2)
                 {
-                    num = 6;
+                    reward = 6;
                     getMsg = Localization.getLocalizedString("get_skin_45") + "2";
                 }
-                if (type == 0 && num3 == 3)
+                if (type == 0 && skinSlot == 3)
                 {
-                    num = 7;
+                    reward = 7;
                     getMsg = Localization.getLocalizedString("get_skin_45") + "3";
                 }
-                if (type == 0 && num3 == 4)
+                if (type == 0 && skinSlot == 4)
                 {
-                    num = 8;
+                    reward = 8;
                     getMsg = Localization.getLocalizedString("get_skin_45") + "4";
                 }
 
 
-                if (type == 1 && num3 == 1)
+                if (type == 1 && skinSlot == 1)
                 {
-                    num = 9;
+                    reward = 9;
                     getMsg = Localization.getLocalizedString("get_skin_zis2") + "1";
                 }
-                if (type == 1 && num3 == 2)
+                if (type == 1 && skinSlot == 2)
                 {
-                    num = 10;
+                    reward = 10;
                     getMsg = Localization.getLocalizedString("get_skin_zis2") + "2";
                 }
-                if (type == 1 && num3 == 3)
+                if (type == 1 && skinSlot == 3)
                 {
-                    num = 11;
+                    reward = 11;
                     getMsg = Localization.getLocalizedString("get_skin_zis2") + "3";
                 }
-                if (type == 1 && num3 == 4)
+                if (type == 1 && skinSlot == 4)
                 {
-                    num = 12;
+                    reward = 12;
                     getMsg = Localization.getLocalizedString("get_skin_zis2") + "4";
                 }
 
-                if (type == 2 && num3 == 1)
+                if (type == 2 && skinSlot == 1)
                 {
-                    num = 13;
+                    reward = 13;
                     getMsg = Localization.getLocalizedString("get_skin_zis3") + "1";
                 }
-                if (type == 2 && num3 == 2)
+                if (type == 2 && skinSlot == 2)
                 {
-                    num = 14;
+                    reward = 14;
                     getMsg = Localization.getLocalizedString("get_skin_zis3") + "2";
                 }
-                if (type == 2 && num3 == 3)
+                if (type == 2 && skinSlot == 3)
                 {
-                    num = 15;
+                    reward = 15;
                     getMsg = Localization.getLocalizedString("get_skin_zis3") + "3";
                 }
-                if (type == 2 && num3 == 4)
+                if (type == 2 && skinSlot == 4)
                 {
-                    num = 16;
+                    reward = 16;
                     getMsg = Localization.getLocalizedString("get_skin_zis3") + "4";
                 }
 
-                if (type == 3 && num3 == 1)
+                if (type == 3 && skinSlot == 1)
                 {
-                    num = 17;
+                    reward = 17;
                     getMsg = Localization.getLocalizedString("get_skin_bs3") + "1";
                 }
-                if (type == 3 && num3 == 2)
+                if (type == 3 && skinSlot == 2)
                 {
-                    num = 18;
+                    reward = 18;
                     getMsg = Localization.getLocalizedString("get_skin_bs3") + "2";
                 }
-                if (type == 3 && num3 == 3)
+                if (type == 3 && skinSlot == 3)
                 {
-                    num = 19;
+                    reward = 19;
                     getMsg = Localization.getLocalizedString("get_skin_bs3") + "3";
                 }
-                if (type == 3 && num3 == 4)
+                if (type == 3 && skinSlot == 4)
                 {
-                    num = 20;
+                    reward = 20;
                     getMsg = Localization.getLocalizedString("get_skin_bs3") + "4";
                 }
 
                 // A skin already owned (1) or equipped (2) is a duplicate and becomes 20 gold.
                 // canBuyGold tells the reward window about that case.
-                if (myCoreData.myGunSkins[type, num3] > 0)
+                if (myCoreData.myGunSkins[type, skinSlot] > 0)
                 {
                     getMsg = Localization.getLocalizedString("dublicat");
                     int mGold = myCoreData.myGold;
@@ -660,7 +660,7 @@ using SA.Common.Pattern;
                 else
                 {
                     // A new skin is marked as owned but not equipped.
-                    myCoreData.myGunSkins[type, num3] = 1;
+                    myCoreData.myGunSkins[type, skinSlot] = 1;
                 }
 
 
@@ -669,9 +669,9 @@ using SA.Common.Pattern;
             }
             else if (roll > 90)
             {
-                num = 21;
-                num2 = Random.Range(2, 20);
-                myCoreData.myItems[3] += (int)num2;
+                reward = 21;
+                amount = Random.Range(2, 20);
+                myCoreData.myItems[3] += (int)amount;
                 getMsg = Localization.getLocalizedString("get_mine");
 
             }
@@ -679,7 +679,7 @@ using SA.Common.Pattern;
             Core.SaveData();
 
             rewardWindow.SetActive(true);
-            rewardWindow.GetComponent<BoxRewardWindow>().LoadRewardWindow(num, (int)num2, canBuyGold, getMsg);
+            rewardWindow.GetComponent<BoxRewardWindow>().LoadRewardWindow(reward, (int)amount, canBuyGold, getMsg);
         }
 
         /// <summary>
