@@ -683,13 +683,13 @@ using SA.Common.Pattern;
         }
 
         /// <summary>
-        /// Buys the selected skin for gold and equips it. mMoney holds gold here because the
-        /// counter animation uses index 1.
+        /// Buys the selected skin for gold and equips it. mGold is the gold before the buy,
+        /// for the gold counter's animation (index 1).
         /// </summary>
         public void BuySkin()
         {
             int buyPrice = (int)currentGun.skinPrices[selectedSkin];
-            int mMoney = myCoreData.myGold;
+            int mGold = myCoreData.myGold;
             if (Core.BuyGold(buyPrice))
             {
                 // Skin states per gun are 0 not owned, 1 owned, 2 equipped. Any equipped skin
@@ -703,7 +703,7 @@ using SA.Common.Pattern;
                 }
                 myCoreData.myGunSkins[(int)currentGun.ID, selectedSkin] = 2;
                 Core.SaveData();
-                SuccesfullBuy(mMoney,1);
+                SuccesfullBuy(mGold,1);
                 buySkinPanel.SetActive(false);
                 FindObjectOfType<Camuflage_Controller>().UpdInfo();
             }
@@ -1094,7 +1094,7 @@ using SA.Common.Pattern;
         /// </summary>
         void UpdateGui()
         {
-            string[] data2 = { "Name: ", "Dmg: ", "HP: ", currentGun.gName, currentGun.dmg.ToString(), currentGun.hp.ToString() };
+            string[] statData = { "Name: ", "Dmg: ", "HP: ", currentGun.gName, currentGun.dmg.ToString(), currentGun.hp.ToString() };
             if (updatePanel.activeSelf)
             {
                 updToggle.isOn = false;
@@ -1105,7 +1105,7 @@ using SA.Common.Pattern;
             }
              string[] shellData = { Core.myData.myGunsAmmo[(int)currentGun.ID,1].ToString(), Core.myData.myGunsAmmo[(int)currentGun.ID,2].ToString(), Core.myData.myGunsAmmo[(int)currentGun.ID,3].ToString() };
              myPanel.UpdateShellPanel(shellData);
-            myPanel.LoadDATA(myCoreData.guns[(int)currentGun.ID], data2);
+            myPanel.LoadDATA(myCoreData.guns[(int)currentGun.ID], statData);
         }
 
         public void OpenBuyWindow()
@@ -1210,32 +1210,32 @@ using SA.Common.Pattern;
 
         /// <summary>
         /// _shellNum arrives 0-based and is moved to ammo slots 1–3. Price = (slot+1)*100*count;
-        /// for example button 0 with 10 shells gives slot 1 and 2*100*10 = 2000. num maps 10 to 1,
+        /// for example button 0 with 10 shells gives slot 1 and 2*100*10 = 2000. tier maps 10 to 1,
         /// 100 to 2 and any other count to 0 for the panel's feedback.
         /// </summary>
         public void BuyAmmunition(int _shellNum, int _count)
         {
             _shellNum = _shellNum + 1;
-            int num = 0;
+            int tier = 0;
             if (_count == 10)
             {
-                num = 1;
+                tier = 1;
             }
             if (_count == 100)
             {
-                num = 2;
+                tier = 2;
             }
             int mMoney = myCoreData.myMoney;
             if (Core.Buy((_shellNum + 1) * 100 * _count))
             {
                 myCoreData.myGunsAmmo[(int)currentGun.ID, _shellNum] += _count;
-                ammoBuyWindow.GetComponent<AmmunitionPanel>().SuccesfulBuy(num, _shellNum);
+                ammoBuyWindow.GetComponent<AmmunitionPanel>().SuccesfulBuy(tier, _shellNum);
                 SuccesfullBuy(mMoney, 0);
                 Core.SaveData();
             }
             else
             {
-                ammoBuyWindow.GetComponent<AmmunitionPanel>().ErrorBuy(num);
+                ammoBuyWindow.GetComponent<AmmunitionPanel>().ErrorBuy(tier);
                 ErrorBuy(0);
             }
         }
