@@ -246,7 +246,6 @@ public class T34_Controller : MonoBehaviour
                 if (t.gameObject.activeSelf && Vector3.Distance(transform.position, t.position) < shootDist)
                 {
                     RaycastHit hit;
-                    Vector3 shootPos = t.position;
 
 
                     if (Physics.Linecast(top.transform.position + top.transform.forward * 2, t.position + Vector3.up * 0.3f, out hit, myMask))
