@@ -435,7 +435,7 @@ public class T34_Controller : MonoBehaviour
         }
 
 
-        FastPoolManager.GetPool(1502).FastDestroy(gameObject);
+        FastPoolManager.GetPool((int)FastPoolManager.PoolName.t34).FastDestroy(gameObject);
         Spawner_Controller.instant.recalculattePath = true;
 
 
