@@ -607,9 +607,9 @@ public class Tank_Controller : MonoBehaviour {
 			// obtacleType is a pool index for the impact effect, and 0 means nothing on myMask was
 			// hit. Only 103 and 113 (a Player or T34 hit) deal damage.
 			int obtacleType = 0;
-			RaycastHit hit2;
-			if (Physics.Linecast (shootFX.transform.position, posHit, out hit2, myMask)) {
-				if (hit2.collider.tag == "Player" || hit2.collider.tag == "T34") {
+			RaycastHit hit;
+			if (Physics.Linecast (shootFX.transform.position, posHit, out hit, myMask)) {
+				if (hit.collider.tag == "Player" || hit.collider.tag == "T34") {
 					switch (myShellType) {
 					case shellTupe.bullet:
 						obtacleType = 113;
@@ -627,8 +627,8 @@ public class Tank_Controller : MonoBehaviour {
 						obtacleType = 103;
 						break;
 					}
-				} else if (hit2.collider.tag == "Wheel") {
-				} else if (hit2.collider.tag == "Ground") {
+				} else if (hit.collider.tag == "Wheel") {
+				} else if (hit.collider.tag == "Ground") {
 					switch (myShellType) {
 					case shellTupe.bullet:
 						obtacleType = 112;
@@ -646,9 +646,9 @@ public class Tank_Controller : MonoBehaviour {
 						obtacleType = 104;
 						break;
 					}
-				} else if (hit2.collider.tag == "Sand") {
+				} else if (hit.collider.tag == "Sand") {
 					obtacleType = 117;
-				} else if (hit2.collider.tag == "Stone") {
+				} else if (hit.collider.tag == "Stone") {
 					// Mended: read as "Stonea", a tag no surface has; stone is "Stone" as in Shell_Controller.
 					obtacleType = 116;
 				}
@@ -657,7 +657,7 @@ public class Tank_Controller : MonoBehaviour {
 			// The wait matches the 200 units per second shell flight: 100 units takes 0.5 s.
 			float timeToHit = distanceToTarget / 200;
 			if (obtacleType > 0) {
-				StartCoroutine (MoveShell (hit2.point));
+				StartCoroutine (MoveShell (hit.point));
 			} else {
 				// Random.Range(-1, 1) with ints returns only -1 or 0.
 				StartCoroutine (MoveShell (target.position+Vector3.up*2+Vector3.right*Random.Range(-1, 1)));
@@ -665,24 +665,24 @@ public class Tank_Controller : MonoBehaviour {
 			yield return new WaitForSeconds(timeToHit);
 			shootFX.SetActive (false);
 			if (obtacleType == 103 || obtacleType == 113) {
-				// hit2 is read after the wait, so a collider destroyed in the meantime is not
+				// hit is read after the wait, so a collider destroyed in the meantime is not
 				// guarded against.
-				if(hit2.collider.tag == "T34")
+				if(hit.collider.tag == "T34")
 				{
 					// A true result from T34_Controller.GetDmg ends the attack, and the tank looks
 					// for a new target.
-					if(hit2.collider.transform.GetComponent<T34_Controller>().GetDmg(dmg, hit2.point, false, transform))
+					if(hit.collider.transform.GetComponent<T34_Controller>().GetDmg(dmg, hit.point, false, transform))
 					{
 						StopShooting();
 						yield break;
 					}
 				}
 				else {
-					hit2.collider.transform.root.GetComponent<Player_Controller>().GetHit (dmg);
+					hit.collider.transform.root.GetComponent<Player_Controller>().GetHit (dmg);
 				}
 			}
 			if (obtacleType > 0) {
-				ShootHitObtacles (hit2.point, Quaternion.LookRotation (-hit2.normal), obtacleType);
+				ShootHitObtacles (hit.point, Quaternion.LookRotation (-hit.normal), obtacleType);
 			}
 	}
 	void ShootHitObtacles(Vector3 _pos, Quaternion _angle, int _n)
