@@ -774,12 +774,12 @@ public class Tank_Controller : MonoBehaviour {
 		fireChild.transform.localScale = Vector3.one;
 		fireChild.transform.SetParent (transform);
 		fireChild.transform.position = _pos;
-		int shootCount = 0;
+		int fireTicks = 0;
 		// Up to 40 ticks 0.4 s apart, about 16 s. After 20 ticks each tick has a 5% chance of
 		// putting the fire out early.
-		while (shootCount < 40) {
+		while (fireTicks < 40) {
 			yield return new WaitForSeconds (0.4f);
-			if (shootCount > 20) {
+			if (fireTicks > 20) {
 				bool stopFElement = Random.Range (0.0f, 1f) > 0.95f;
 				if(stopFElement) {
 					inFire = false;
@@ -790,7 +790,7 @@ public class Tank_Controller : MonoBehaviour {
 				}
 			}
 			GetDmgByFire ();
-			shootCount++;
+			fireTicks++;
 		}
 		inFire = false;
 		Player_Controller.init.tankInFire--;
