@@ -939,7 +939,7 @@ public class Tank_Controller : MonoBehaviour {
 			destroyedTank.transform.localScale = sc;
 		}
 		if (myHPImg != null) {
-			FastPoolManager.GetPool (500).FastDestroy (myHPImg.gameObject);
+			FastPoolManager.GetPool ((int)Core.eFast_members_ID.canvas_hp_activate).FastDestroy (myHPImg.gameObject);
 		}
 		if(!timeLevel){
 			Spawner_Controller.instant.RemoveTank (this);
@@ -1006,7 +1006,7 @@ public class Tank_Controller : MonoBehaviour {
 			GameObject destroyedTank = FastPoolManager.GetPool (ID + 60).FastInstantiate ();
 			destroyedTank.transform.position = transform.position;
 			destroyedTank.transform.rotation = bodyLOD0.rotation;
-			FastPoolManager.GetPool (500).FastDestroy (myHPImg.gameObject);
+			FastPoolManager.GetPool ((int)Core.eFast_members_ID.canvas_hp_activate).FastDestroy (myHPImg.gameObject);
 			if(!timeLevel){
 				Spawner_Controller.instant.RemoveTank (this);
 				Spawner_Controller.instant.recalculattePath = true;
@@ -1193,7 +1193,7 @@ public class Tank_Controller : MonoBehaviour {
 			sc.x *= -1;
 			destroyedTank.transform.localScale = sc;
 		}
-		FastPoolManager.GetPool (500).FastDestroy (myHPImg.gameObject);
+		FastPoolManager.GetPool ((int)Core.eFast_members_ID.canvas_hp_activate).FastDestroy (myHPImg.gameObject);
 		if(!timeLevel){
 			Spawner_Controller.instant.RemoveTank (this);
 			Spawner_Controller.instant.recalculattePath = true;
@@ -1225,7 +1225,7 @@ public class Tank_Controller : MonoBehaviour {
 		if(wordCon!=null){
 			wordCon.RemoveTank (guiPosition);
 		}
-		FastPoolManager.GetPool (500).FastDestroy (myHPImg.gameObject);
+		FastPoolManager.GetPool ((int)Core.eFast_members_ID.canvas_hp_activate).FastDestroy (myHPImg.gameObject);
 		// Returns to pool ID, which differs from the pools used on death.
 		FastPoolManager.GetPool (ID).FastDestroy (gameObject);
 		StopAllCoroutines ();
