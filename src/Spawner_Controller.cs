@@ -348,40 +348,40 @@ public class Spawner_Controller : MonoBehaviour
         int tank = (Player_Controller.init.tankKilledOverAll + 17) / 7 ;
         tank = Mathf.Clamp(tank, 1, 36);
         // 100 marks "no free slot"; this only works while count stays below 100.
-        int spawnPoint = 100;
+        int freeSlot = 100;
 
         for(int i =0; i< tanks.Length; i++)
         {
             if(tanks[i] == null)
             {
-                spawnPoint = i;
+                freeSlot = i;
                 break;
             }
         }
 
         // spawn rare units
-        if( spawnPoint != 100)
+        if( freeSlot != 100)
         {
             // Pool ids 30..53 are rolled and only the Artillery or moto ids trigger a rare unit,
             // so most calls spawn no rare unit at all.
             int rnd = Random.Range(30, 54);
             if(rnd ==  (int)FastPoolManager.PoolName.Artillery || rnd == (int)FastPoolManager.PoolName.moto)
             {
-                // isLaunch picks a stronger variant pool id above the base id: (kills+7)/7,
+                // variantOffset picks a stronger variant pool id above the base id: (kills+7)/7,
                 // clamped to 0..7, so 0 kills already gives 1.
-                int isLaunch = (Player_Controller.init.tankKilledOverAll + 7) / 7;
-                isLaunch = Mathf.Clamp(isLaunch, 0 , 7);
+                int variantOffset = (Player_Controller.init.tankKilledOverAll + 7) / 7;
+                variantOffset = Mathf.Clamp(variantOffset, 0 , 7);
                 // Even ids get the artillery message and odd ids the moto message, which relies on
                 // the parity of those two pool ids.
                 if (rnd % 2 == 0) GUI_Controller.init.ShowMassage(Localization.getLocalizedString("artSpawn"));
                 else GUI_Controller.init.ShowMassage(Localization.getLocalizedString("motoSpawn"));
-                GameObject go = FastPoolManager.GetPool(rnd + isLaunch).FastInstantiate(null);
+                GameObject go = FastPoolManager.GetPool(rnd + variantOffset).FastInstantiate(null);
                 // Parked high above the map until a spawn point is chosen, so this unit does not
                 // count toward any point's crowd.
                 go.transform.position = Vector3.up* 200;
-                tanks[spawnPoint] = go.GetComponent<Tank_Controller>();
+                tanks[freeSlot] = go.GetComponent<Tank_Controller>();
                 go.transform.parent = null;
-                int random = Random.Range(0, extraPoints.Length);
+                int pointIndex = Random.Range(0, extraPoints.Length);
                 // Least crowded spawn point: counts tanks within 15 units of each point and keeps
                 // the first point with the lowest count. The 100 start means any point wins the
                 // first comparison.
@@ -399,22 +399,22 @@ public class Spawner_Controller : MonoBehaviour
                     if (thisPointCount < tanksOnPoint)
                     {
                         tanksOnPoint = thisPointCount;
-                        random = i;
+                        pointIndex = i;
                     }
                 }
                 
-                Transform closest = extraPoints[random];
+                Transform point = extraPoints[pointIndex];
                 NavMeshHit hit = new NavMeshHit();
                 // With a 5 unit sample radius a miss leaves the unit at the parking height; the
                 // normal tank path below uses 100.
-                if(NavMesh.SamplePosition(closest.position, out hit, 5f, NavMesh.AllAreas))
+                if(NavMesh.SamplePosition(point.position, out hit, 5f, NavMesh.AllAreas))
                 {
-                    go.transform.rotation = closest.rotation;
+                    go.transform.rotation = point.rotation;
                     go.transform.position = hit.position;
                 }
 
-                // getClosestPath ignores the position and returns a random target.
-                Transform path = getClosestPath(go.transform.position);
+                // getRandomTarget ignores the position and returns a random target.
+                Transform path = getRandomTarget(go.transform.position);
                 go.GetComponent<Tank_Controller>().InstantiateTank( path.position);
 
             }
@@ -426,24 +426,24 @@ public class Spawner_Controller : MonoBehaviour
 
         // The free slot is searched again because the rare unit may have taken the slot found
         // above.
-        spawnPoint = 100;
+        freeSlot = 100;
         for (int i = 0; i < tanks.Length; i++)
         {
             if (tanks[i] == null)
             {
-                spawnPoint = i;
-                Debug.Log("tank spawn and " + spawnPoint);
+                freeSlot = i;
+                Debug.Log("tank spawn and " + freeSlot);
                 break;
             }
         }
-        if (spawnPoint != 100)
+        if (freeSlot != 100)
         {
             // The tank is placed at pool origin until sampling succeeds, so it counts toward
             // crowding wherever the pool put it.
             GameObject go = FastPoolManager.GetPool(Random.Range(2,tank)).FastInstantiate(null);
-            tanks[spawnPoint] = go.GetComponent<Tank_Controller>();
+            tanks[freeSlot] = go.GetComponent<Tank_Controller>();
             go.transform.parent = null;
-            int random = Random.Range(0, extraPoints.Length);
+            int pointIndex = Random.Range(0, extraPoints.Length);
             int tanksOnPoint = 100;
             for (int i = 0; i < extraPoints.Length; i++)
             {
@@ -458,17 +458,17 @@ public class Spawner_Controller : MonoBehaviour
                 if (thisPointCount < tanksOnPoint)
                 {
                     tanksOnPoint = thisPointCount;
-                    random = i;
+                    pointIndex = i;
                 }
             }
-            Transform closest = extraPoints[random];
+            Transform point = extraPoints[pointIndex];
             NavMeshHit hit = new NavMeshHit();
-            if (NavMesh.SamplePosition(closest.position, out hit, 100f, NavMesh.AllAreas))
+            if (NavMesh.SamplePosition(point.position, out hit, 100f, NavMesh.AllAreas))
             {
-                go.transform.rotation = closest.rotation;
+                go.transform.rotation = point.rotation;
                 go.transform.position = hit.position;
             }
-            Transform path = getClosestPath(go.transform.position);
+            Transform path = getRandomTarget(go.transform.position);
             go.GetComponent<Tank_Controller>().InstantiateTank(path.position);
         }
         // Each spawn shortens the next delay by 0.1 s, clamped to the 3..20 s range.
@@ -479,22 +479,22 @@ public class Spawner_Controller : MonoBehaviour
     public void SpawnTankByID(int _id)
     {
         // This is gated by the live count from the world canvas, not by free slots in tanks. If
-        // these disagree, spawnPoint stays 100 and indexing throws.
+        // these disagree, freeSlot stays 100 and indexing throws.
         if (WorldCanvas_Controller.Instance.GetLiveTanksCount() < count)
         {
-            int spawnPoint = 100;
+            int freeSlot = 100;
             for (int i = 0; i < tanks.Length; i++)
             {
                 if (tanks[i] == null)
                 {
-                    spawnPoint = i;
+                    freeSlot = i;
                     break;
                 }
             }
             GameObject go = FastPoolManager.GetPool(_id).FastInstantiate(null);
-            tanks[spawnPoint] = go.GetComponent<Tank_Controller>();
+            tanks[freeSlot] = go.GetComponent<Tank_Controller>();
             go.transform.parent = null;
-            int random = Random.Range(0, extraPoints.Length);
+            int pointIndex = Random.Range(0, extraPoints.Length);
             int tanksOnPoint = 100;
             for (int i = 0; i < extraPoints.Length; i++)
             {
@@ -509,22 +509,22 @@ public class Spawner_Controller : MonoBehaviour
                 if (thisPointCount < tanksOnPoint)
                 {
                     tanksOnPoint = thisPointCount;
-                    random = i;
+                    pointIndex = i;
                 }
             }
-            Transform closest = extraPoints[random];
+            Transform point = extraPoints[pointIndex];
             NavMeshHit hit = new NavMeshHit();
-            if (NavMesh.SamplePosition(closest.position, out hit, 1000, NavMesh.AllAreas))
+            if (NavMesh.SamplePosition(point.position, out hit, 1000, NavMesh.AllAreas))
             {
                 go.transform.position = hit.position;
-                go.transform.rotation = closest.rotation;
+                go.transform.rotation = point.rotation;
             }
-            Transform path = getClosestPath(go.transform.position);
+            Transform path = getRandomTarget(go.transform.position);
             go.GetComponent<Tank_Controller>().InstantiateTank(path.position);
         }
     }
 
-    Transform getClosestPath(Vector3 _tPos)
+    Transform getRandomTarget(Vector3 _tPos)
     {
        return targets[Random.Range(0, targets.Length)];
     }
@@ -535,22 +535,22 @@ public class Spawner_Controller : MonoBehaviour
         {
             if (tanks[i] != null)
             {
-                float distToTank = 4;
+                float blastRadius = 4;
                 // Units that cannot break trees get a larger blast radius: 7 instead of 4.
                 if (!tanks[i].CanBreakTrees())
                 {
-                    distToTank = 7;
+                    blastRadius = 7;
                 }
                 float distanceBetwen = Vector3.Distance(tanks[i].transform.position, _pos);
-                if (distanceBetwen < distToTank)
+                if (distanceBetwen < blastRadius)
                 {
                     // The armor break grows near the centre: at distance 1 with radius 4 it is 4;
                     // at distance 0 the int cast of infinity is undefined.
-                    tanks[i].BreakArmor((int)(distToTank/distanceBetwen));
+                    tanks[i].BreakArmor((int)(blastRadius/distanceBetwen));
                     // Damage falls linearly to 0 at the radius, e.g. 100 dmg at 2 of 4 units gives
-                    // 50. _dmg/distToTank is float division here.
-                    int randomDMG = _dmg - (int)(distanceBetwen * (_dmg / distToTank));
-                    tanks[i].GetDmg(randomDMG, _pos, false);
+                    // 50. _dmg/blastRadius is float division here.
+                    int dmgAtDistance = _dmg - (int)(distanceBetwen * (_dmg / blastRadius));
+                    tanks[i].GetDmg(dmgAtDistance, _pos, false);
                 }
             }
         }
@@ -587,18 +587,18 @@ public class Spawner_Controller : MonoBehaviour
             {
                 if (tanks[i] != null)
                 {
-                    float distToTank = 6;
+                    float blastRadius = 6;
                     if (!tanks[i].CanBreakTrees())
                     {
-                        distToTank = 10;
+                        blastRadius = 10;
                     }
                     float distanceBetwen = Vector3.Distance(tanks[i].transform.position, _pos);
-                    if (distanceBetwen < distToTank)
+                    if (distanceBetwen < blastRadius)
                     {
                         // Air strike radius is 6, or 10 for units that cannot break trees. The
                         // kill count is reset by EndAirAttack.
-                        int randomdmg = _dmg - (int)(distanceBetwen * (_dmg / distToTank));
-                        if (tanks[i].GetDmg(randomdmg, _pos, false))
+                        int dmgAtDistance = _dmg - (int)(distanceBetwen * (_dmg / blastRadius));
+                        if (tanks[i].GetDmg(dmgAtDistance, _pos, false))
                         {
                             destroyedTanksByAirStrike++;
                         }
@@ -654,8 +654,8 @@ public class Spawner_Controller : MonoBehaviour
                     {
                         // Damage falls off linearly to 0 at distance 10, e.g. dmg 25 at distance 5
                         // gives 25-12 = 13.
-                        int randomdmg = _dmg - (int)(distanceBetwen * (_dmg / 10f));
-                        if (tanks[i].GetDmg(randomdmg, _pos, false))
+                        int dmgAtDistance = _dmg - (int)(distanceBetwen * (_dmg / 10f));
+                        if (tanks[i].GetDmg(dmgAtDistance, _pos, false))
                         {
                             destroyedTanksByKatusha++;
                         }
@@ -667,17 +667,17 @@ public class Spawner_Controller : MonoBehaviour
 
     public void AddMine(Transform _tr)
     {
-        int spawnPoint = 100;
+        int freeSlot = 100;
         for (int i = 0; i < mines.Length; i++)
         {
             if (mines[i] == null)
             {
-                spawnPoint = i;
+                freeSlot = i;
                 break;
             }
         }
-        // With all 10 slots full, spawnPoint stays 100 and this throws.
-        mines[spawnPoint] = _tr;
+        // With all 10 slots full, freeSlot stays 100 and this throws.
+        mines[freeSlot] = _tr;
     }  
     public void RemoveMine(int _num)
     {
