@@ -300,29 +300,29 @@ public class GUI_Controller : MonoBehaviour
     {
         // Cooldown in seconds per item slot: 0 gives 60, 1 gives 90, 2 gives 120, 3 gives 40, and
         // any other index falls back to 10.
-        float curTime = 10;
+        float cooldown = 10;
         switch (_num)
         {
             case 0:
-                curTime = 60;
+                cooldown = 60;
                 break;
             case 1:
-                curTime = 90;
+                cooldown = 90;
                 break;
             case 2:
-                curTime = 120;
+                cooldown = 120;
                 break;
             case 3:
-                curTime = 40;
+                cooldown = 40;
                 break;
             default:
                 break;
         }
         itemsBtns[_num].interactable = false;
-        // The step is computed once from the current frame time, so the fill lasts about curTime
-        // seconds only while the frame rate stays steady; at 60 fps and curTime 60 the step is
+        // The step is computed once from the current frame time, so the fill lasts about cooldown
+        // seconds only while the frame rate stays steady; at 60 fps and cooldown 60 the step is
         // about 0.000278 per frame.
-        float amount = Time.deltaTime / curTime;
+        float amount = Time.deltaTime / cooldown;
         // The count is refreshed here because every caller decrements myItems[_num] just before
         // starting this coroutine.
         itemsCount[_num].text = myCoreData.myItems[_num].ToString();
@@ -353,7 +353,7 @@ public class GUI_Controller : MonoBehaviour
         // Slot 0 has no count text and is never updated.
         if (_num != 0)
         {
-            shellCountText[_num].text = myCoreData.myGunsAmmo[(int)myCoreData.currentGun, _num].ToString();
+            shellCountText[_num].text = myCoreData.myGunsAmmo[myCoreData.currentGun, _num].ToString();
         }
     }
     public void UpdateShellIcon(int value)
@@ -590,30 +590,30 @@ public class GUI_Controller : MonoBehaviour
             startTimerTxt.text = i.ToString("0");
             // Each digit grows from 1 to 2 in about a third of a second and shrinks from 2 to 0 in
             // about two sevenths of a second.
-            for (float all = 1; all < 2; all += Time.deltaTime * 3)
+            for (float scale = 1; scale < 2; scale += Time.deltaTime * 3)
             {
-                startTimerTxt.transform.localScale = Vector3.one * all;
+                startTimerTxt.transform.localScale = Vector3.one * scale;
                 yield return null;
             }
             yield return new WaitForSeconds(0.2f);
-            for (float all = 2; all > 0; all -= Time.deltaTime * 7)
+            for (float scale = 2; scale > 0; scale -= Time.deltaTime * 7)
             {
-                startTimerTxt.transform.localScale = Vector3.one * all;
+                startTimerTxt.transform.localScale = Vector3.one * scale;
                 yield return null;
             }
         }
         startTimerTxt.text = "开始!";
-        for (float all = 1; all < 2; all += Time.deltaTime * 3)
+        for (float scale = 1; scale < 2; scale += Time.deltaTime * 3)
         {
-            startTimerTxt.transform.localScale = Vector3.one * all;
+            startTimerTxt.transform.localScale = Vector3.one * scale;
             yield return null;
         }
         yield return new WaitForSeconds(0.2f);
         // The controls appear during the "start" pulse, just before the level timer starts.
         HideControllers(true);
-        for (float all = 2; all > 0; all -= Time.deltaTime * 7)
+        for (float scale = 2; scale > 0; scale -= Time.deltaTime * 7)
         {
-            startTimerTxt.transform.localScale = Vector3.one * all;
+            startTimerTxt.transform.localScale = Vector3.one * scale;
             yield return null;
         }
         startTimerTxt.gameObject.SetActive(false);
