@@ -123,7 +123,7 @@ public class Player_Controller : MonoBehaviour
         // The spread shrinks as upgrade slot 7 grows. A value of 5 gives 0.2 - 0.05 = 0.15 degrees
         // of random tilt on each axis per shot. An upgrade of 20 or more makes it zero or
         // negative.
-        rand = 0.2f - ((int)myCoreData.myGunsUpgrades[(int)myCoreData.currentGun,7] / 100f);
+        rand = 0.2f - (myCoreData.myGunsUpgrades[myCoreData.currentGun,7] / 100f);
         camCon = FindObjectOfType<CameraController>();
 		tdCamCon = camCon.getTopDownCam().GetComponent<TopDownCamera_Controller>();
         angle = gun.localEulerAngles;
@@ -532,9 +532,8 @@ public class Player_Controller : MonoBehaviour
     public void GetHit(float _amount)
     {
 
-        Gun_Controller gc = myGC;
         // Damage is truncated to an int, so hits below 1 do nothing.
-        gc.hp -= (int)_amount;
+        myGC.hp -= (int)_amount;
         GUI_Controller.init.HitPlayerChangeHp(myGC.hp);
         if (myGC.hp <= 0)
         {
