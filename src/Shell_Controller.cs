@@ -325,7 +325,7 @@ public class Shell_Controller : MonoBehaviour {
 		Debug.Log("pen " + pen);
 		ShellState myState;
 		//Вшиты коэфициенты зависящие от бронепробитбя снаряда
-		if (_angle > 55 + (int)Core.myData.myGunsUpgrades[(int)Core.myData.currentGun, (int)UpgradesType.HardAngle] && _tankArmor - pen < 0) {
+		if (_angle > 55 + Core.myData.myGunsUpgrades[Core.myData.currentGun, (int)UpgradesType.HardAngle] && _tankArmor - pen < 0) {
 			//Деплект при броне равной или меньшей бьющему снаяду
 			if (_tankArmor == 0) {
 				myState = ShellState.Penetrate; //0 tank armor can't deflect
@@ -373,10 +373,10 @@ public class Shell_Controller : MonoBehaviour {
 		FastPoolManager.GetPool(200).FastDestroy(gameObject);
 	}
 
-	void ShowExplosion(RaycastHit pos, int n, int _dmg) {
-		GameObject effect = FastPoolManager.GetPool(n, null).FastInstantiate(null);
-		effect.transform.rotation = Quaternion.LookRotation(pos.normal);
-		effect.transform.position = pos.point + effect.transform.forward * 0.01f;
+	void ShowExplosion(RaycastHit hit, int id, int _dmg) {
+		GameObject effect = FastPoolManager.GetPool(id, null).FastInstantiate(null);
+		effect.transform.rotation = Quaternion.LookRotation(hit.normal);
+		effect.transform.position = hit.point + effect.transform.forward * 0.01f;
 	}
 
 	/// <summary>
