@@ -115,12 +115,12 @@ public class RewardSystem : MonoBehaviour {
         }
         // Slides the strip left 3 units per frame until it reaches 129 units per day, ending at x
         // <= (dayCountPlay - 1) * -129; a streak of 4 stops at -387.
-        while (panelToMove.anchoredPosition.x > ((int)Core.myData.dayCountPlay - 1) * -129) {
+        while (panelToMove.anchoredPosition.x > (Core.myData.dayCountPlay - 1) * -129) {
             panelToMove.anchoredPosition += Vector2.left * 3;
             yield return null;
         }
         yield return new WaitForSeconds(.5f);
-        int day = (int)Core.myData.dayCountPlay-1;
+        int day = Core.myData.dayCountPlay-1;
         // A streak of 0 gives -1, so the value is clamped into 0..7; days must hold at least 8
         // entries for index 7.
         day = Mathf.Clamp(day, 0, 7);
@@ -146,8 +146,6 @@ public class Lacolizator : MonoBehaviour {
     }
 
     public void LoadLocalization() {
-        string ret;
-
         for (int i = 0; i < buyBtns.Length; i++) {
             buyBtns[i].text = "购买";
         }
@@ -162,13 +160,13 @@ public class Lacolizator : MonoBehaviour {
         texts[9].text = "敌军";
         texts[10].text = "无尽模式";
         // Indices 3, 22, 23 and 28 are never assigned here and keep their scene text.
-        texts[25].text = texts[26].text= ret="时间模式";
+        texts[25].text = texts[26].text= "时间模式";
         texts[27].text = "消息";
         texts[11].text = "购买40根金条";
         texts[12].text = "购买100根金条";
         texts[13].text = "购买600根金条";
-        texts[14].text = texts[18].text = ret="弹药";
-        texts[15].text = texts[17].text = ret = "伪装";
+        texts[14].text = texts[18].text = "弹药";
+        texts[15].text = texts[17].text = "伪装";
         texts[16].text = "升级";
         texts[19].text = "商店";
         texts[20].text = "选择";
