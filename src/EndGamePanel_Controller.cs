@@ -79,13 +79,13 @@ public class EndGamePanel_Controller : MonoBehaviour
  
             yield return null;
         }
-        SaveDataClass dd = Core.myData;
+        SaveDataClass data = Core.myData;
         statsTxt[0].text = Player_Controller.init.GetAccuruty().ToString("0.0") + " %";
         statsTxt[1].text = Player_Controller.init.tankKilledOverAll.ToString("0") + "  金币";
         statsTxt[2].text = ((float) Player_Controller.init.timeLived / 60).ToString("0.0") + "  分钟";
         int expir = (int)CalculateExpirience();
         int expIter = 0;
-        int expSum = dd.myGunsProgress[dd.currentGun];
+        int expSum = data.myGunsProgress[data.currentGun];
         // The level is the count of thresholds i² × 100 consumed, with i starting at 0. Because i
         // = 0 always passes, 0 exp is level 1, and 150 exp is level 2 with 50 left over.
         for (int i = 0; i < 400; i++)
@@ -97,8 +97,8 @@ public class EndGamePanel_Controller : MonoBehaviour
         }
         // The level is measured before and after adding this round's exp, and the difference is
         // the number of levels gained.
-        dd.myGunsProgress[dd.currentGun] += expir;
-        int expSumAfter = dd.myGunsProgress[dd.currentGun];
+        data.myGunsProgress[data.currentGun] += expir;
+        int expSumAfter = data.myGunsProgress[data.currentGun];
         int expIterAfter = 0;
         for (int i = 0; i < 400; i++)
         {
@@ -110,9 +110,9 @@ public class EndGamePanel_Controller : MonoBehaviour
         if (expIterAfter > expIter)
         {
             // Each level gained grants one box and one free point on the current gun.
-            dd.myBoxes += (expIterAfter - expIter);
-            dd.myGunsFreePoints[dd.currentGun] += (expIterAfter - expIter);
-            StartCoroutine(SpawnBoxes((int) expIterAfter - expIter));
+            data.myBoxes += (expIterAfter - expIter);
+            data.myGunsFreePoints[data.currentGun] += (expIterAfter - expIter);
+            StartCoroutine(SpawnBoxes(expIterAfter - expIter));
             Core.SaveData();
         }
         else
@@ -122,32 +122,32 @@ public class EndGamePanel_Controller : MonoBehaviour
         // never unlock later; now it is set only with the unlock.
         if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
         {
-            if (!dd.achivementsBase[16])
+            if (!data.achivementsBase[16])
             {
                 if (expIterAfter >= 10)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_veteran");
-                dd.achivementsBase[16] = expIterAfter >= 10;
+                data.achivementsBase[16] = expIterAfter >= 10;
             }
 
-            if (!dd.achivementsBase[17])
+            if (!data.achivementsBase[17])
             {
                 if (expIterAfter >= 20)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_expert");
-                dd.achivementsBase[17] = expIterAfter >= 20;
+                data.achivementsBase[17] = expIterAfter >= 20;
             }
 
-            if (!dd.achivementsBase[18])
+            if (!data.achivementsBase[18])
             {
                 if (expIterAfter >= 50)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_master");
-                dd.achivementsBase[18] = expIterAfter >= 50;
+                data.achivementsBase[18] = expIterAfter >= 50;
             }
 
-            if (!dd.achivementsBase[19])
+            if (!data.achivementsBase[19])
             {
                 if (expIterAfter >= 200)
                     GooglePlayManager.Instance.UnlockAchievement("achievement_legend");
-                dd.achivementsBase[19] = expIterAfter >= 200;
+                data.achivementsBase[19] = expIterAfter >= 200;
             }
         }
         
@@ -157,19 +157,19 @@ public class EndGamePanel_Controller : MonoBehaviour
         statsTxt[6].text = "经验   " + expir.ToString("0");
         statsTxt[7].text = "金币 -  " + CalculateMoney().ToString("0");
 
-        dd.myMoney += CalculateMoney();
+        data.myMoney += CalculateMoney();
 
-        float boxes = 0, all = 0;
+        float shownExp = 0, elapsed = 0;
 
         // This runs for about 0.7 s of frames, easing the bar toward the exp left over inside the
         // reached level.
-        while (all < 0.7f)
+        while (elapsed < 0.7f)
         {
-            boxes = Mathf.Lerp(boxes, expSumAfter, all);
+            shownExp = Mathf.Lerp(shownExp, expSumAfter, elapsed);
 
-            statsTxt[5].text = boxes.ToString("0.0") + " / " + (float) (expIterAfter * expIterAfter * 100);
-            expirienceBar.fillAmount = (boxes) / (expIterAfter * expIterAfter * 100);
-            all += Time.deltaTime;
+            statsTxt[5].text = shownExp.ToString("0.0") + " / " + (float) (expIterAfter * expIterAfter * 100);
+            expirienceBar.fillAmount = (shownExp) / (expIterAfter * expIterAfter * 100);
+            elapsed += Time.deltaTime;
             yield return null;
         }
         // Saving again stores the money and achievement flags changed above.
