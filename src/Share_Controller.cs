@@ -31,7 +31,7 @@ public class Share_Controller : MonoBehaviour {
   /// </summary>
   public void ShareByInt(int _share) {
     // Gold is read before any award so SuccesfullBuy gets the amount from before this share.
-    int myGold = (int)Core.myData.myGold;
+    int myGold = Core.myData.myGold;
 
     // Each share method counts the share and saves, so a count of 1 is the first share.
     switch (_share) {
@@ -116,17 +116,17 @@ public class Share_Controller : MonoBehaviour {
   /// Indices follow GetComponentsInChildren order, so reordering the hierarchy changes which Text
   /// gets which role. Index 0 is kept, 20 and 21 get fixed texts, and every other entry is hidden.
   /// </summary>
-  public void showText(Text[] str) {
-    if (str.Length == 0) { return; }
+  public void showText(Text[] texts) {
+    if (texts.Length == 0) { return; }
 
-    for (int i = 0; i < str.Length; i++) {
-      Text txts = str[i];
+    for (int i = 0; i < texts.Length; i++) {
+      Text txt = texts[i];
       if (i == 20) { //золото за видео
-        txts.text = "100";
+        txt.text = "100";
 
       }
       else if (i == 21) {//бесплатно 
-        txts.text = "观看广告可以获得奖励";
+        txt.text = "观看广告可以获得奖励";
       }
       else {
         switch (i) {
@@ -134,7 +134,7 @@ public class Share_Controller : MonoBehaviour {
           case 20: break;//золото за видео
           case 21: break;//бесплатно 
           default: {
-              txts.gameObject.SetActive(false);
+              txt.gameObject.SetActive(false);
               break;
             }
         }
@@ -151,17 +151,17 @@ public class Share_Controller : MonoBehaviour {
   /// Images at indices 5 to 33 are hidden and the rest are left as they are. An empty array returns
   /// at once.
   /// </summary>
-  public void showImage(Image[] str) {
-    if (str.Length == 0) { return; }
+  public void showImage(Image[] images) {
+    if (images.Length == 0) { return; }
 
-    for (int i = 0; i < str.Length; i++) {
-      Image txts = str[i];
+    for (int i = 0; i < images.Length; i++) {
+      Image image = images[i];
 
       #region испонемые перки
 
 
       if (i > 4 && i < 34) {
-        txts.gameObject.SetActive(false);
+        image.gameObject.SetActive(false);
       }
       #endregion
 
