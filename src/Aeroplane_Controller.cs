@@ -16,7 +16,7 @@ public class Aeroplane_Controller : MonoBehaviour
     {
         if (this.transform.position.x < -100)
         {
-            FastPoolManager.GetPool(1500).FastDestroy(this.gameObject);
+            FastPoolManager.GetPool(PoolObjectsID.AIR).FastDestroy(this.gameObject);
             return;
         }
 
@@ -40,23 +40,23 @@ public class Aeroplane_Controller : MonoBehaviour
         // The flight ends 300 units on from the start, along the line over the target.
         Vector3 endPos = this.transform.position + this.transform.right * 300;
         
-        var volumeIsActive = false;
+        var overTarget = false;
         Debug.DrawRay(this.transform.position, this.transform.right * 400, Color.green, 10000);
         yield return new WaitForSeconds(5);
         StartCoroutine(VolumeControll(0.1f));
         // Each frame moves speed * deltaTime toward endPos and lands on it at the end.
         while (Vector3.Distance(this.transform.position, endPos) > 0.1f)
         {
-            // The volumeIsActive check makes the bomb run and the fade to zero start once, on the
+            // The overTarget check makes the bomb run and the fade to zero start once, on the
             // first frame within 55 units of the target.
-            if (Vector3.Distance(this.transform.position, _pos) <= 55 && volumeIsActive == false)
+            if (Vector3.Distance(this.transform.position, _pos) <= 55 && overTarget == false)
             {
                 StartCoroutine(ActivateBombs());
                 StartCoroutine(VolumeControll(0));
-                volumeIsActive = true;
+                overTarget = true;
             }
 
-            if (volumeIsActive == true)
+            if (overTarget == true)
             {
                 this.transform.Rotate(Vector3.forward * Time.deltaTime, Space.World);
             }
@@ -64,7 +64,7 @@ public class Aeroplane_Controller : MonoBehaviour
             this.transform.position = Vector3.MoveTowards(this.transform.position, endPos, Time.deltaTime * speed);
             yield return null;
         }
-        FastPoolManager.GetPool(1500).FastDestroy(this.gameObject);
+        FastPoolManager.GetPool(PoolObjectsID.AIR).FastDestroy(this.gameObject);
     }
 
     IEnumerator VolumeControll(float _next)
@@ -118,16 +118,16 @@ public class Aeroplane_Controller : MonoBehaviour
     }
 
 
-    IEnumerator BombFly(Transform _obj, RaycastHit _hit, bool water)
+    IEnumerator BombFly(Transform _bombTr, RaycastHit _hit, bool water)
     {
         var speed = 6.5f;
-        _obj.parent = null;
+        _bombTr.parent = null;
 
-        while (Vector3.Distance(_obj.position, _hit.point) > 0.3f)
+        while (Vector3.Distance(_bombTr.position, _hit.point) > 0.3f)
         {
             speed += Time.deltaTime * 5;
-            _obj.position = Vector3.MoveTowards(_obj.position, _hit.point, Time.deltaTime * speed);
-            _obj.Rotate(Vector3.back * Time.deltaTime * 15, Space.World);
+            _bombTr.position = Vector3.MoveTowards(_bombTr.position, _hit.point, Time.deltaTime * speed);
+            _bombTr.Rotate(Vector3.back * Time.deltaTime * 15, Space.World);
             yield return null;
         }
 
@@ -137,15 +137,15 @@ public class Aeroplane_Controller : MonoBehaviour
             GameObject wave = FastPoolManager.GetPool(110).FastInstantiate();
             wave.transform.rotation = Quaternion.LookRotation(-_hit.normal);
             wave.transform.Rotate(Vector3.up * 180);
-            wave.transform.position = _obj.position;
+            wave.transform.position = _bombTr.position;
         }
         else
         {
-            Spawner_Controller.instant.BombAttack(_obj.position, 200);
+            Spawner_Controller.instant.BombAttack(_bombTr.position, 200);
             GameObject bomb = FastPoolManager.GetPool(101).FastInstantiate();
             GameObject bombEffect = FastPoolManager.GetPool(501).FastInstantiate();
 
-            bomb.transform.position = bombEffect.transform.position = _obj.position;
+            bomb.transform.position = bombEffect.transform.position = _bombTr.position;
             bombEffect.transform.rotation = Quaternion.LookRotation(-_hit.normal);
             // The effect is pulled 0.35 units back along its facing, off the hit surface.
             bombEffect.transform.position -= bombEffect.transform.forward * 0.35f;
@@ -153,8 +153,8 @@ public class Aeroplane_Controller : MonoBehaviour
 
 
         // The bomb is re-parented and reset to the plane's origin for the next run.
-        _obj.transform.SetParent(transform);
-        _obj.transform.localPosition = Vector3.zero;
-        _obj.transform.localEulerAngles = Vector3.zero;
+        _bombTr.transform.SetParent(transform);
+        _bombTr.transform.localPosition = Vector3.zero;
+        _bombTr.transform.localEulerAngles = Vector3.zero;
     }
 }
