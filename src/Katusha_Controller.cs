@@ -23,8 +23,8 @@ public class Katusha_Controller : MonoBehaviour
         yield return new WaitForSeconds(5);
         for (var i = 0; i < 16; i++)
         {
-            var obj = FastPoolManager.GetPool(306).FastInstantiate();
-            obj.transform.position = transform.position + Vector3.up * 100 + Vector3.back * 200;
+            var rocket = FastPoolManager.GetPool(306).FastInstantiate();
+            rocket.transform.position = transform.position + Vector3.up * 100 + Vector3.back * 200;
             // Target lies within 25 units of this object; y is forced to -10 so the line from 100
             // units above reaches below the ground and the linecast finds the first surface.
             var fin = transform.position + Random.insideUnitSphere * 25;
@@ -34,20 +34,20 @@ public class Katusha_Controller : MonoBehaviour
             if (Physics.Linecast(transform.position + Vector3.up * 100, fin, out hit, myMask))
                 if (hit.collider.tag == "Tree" || hit.collider.tag == "Tank" || hit.collider.tag == "TankTop")
                 {
-                    obj.transform.LookAt(hit.point);
+                    rocket.transform.LookAt(hit.point);
                     // Tree and tank hits fly to the parent's position rather than the hit point,
                     // so those colliders need a parent.
-                    StartCoroutine(AnimateShoot(obj.transform, hit.collider.transform.parent.transform.position,
+                    StartCoroutine(AnimateShoot(rocket.transform, hit.collider.transform.parent.transform.position,
                         Quaternion.LookRotation(-hit.normal), false));
                 }
                 else if (hit.collider.tag == "Water")
                 {
-                    StartCoroutine(AnimateShoot(obj.transform, hit.point, Quaternion.LookRotation(-hit.normal), true));
+                    StartCoroutine(AnimateShoot(rocket.transform, hit.point, Quaternion.LookRotation(-hit.normal), true));
                 }
                 else
                 {
-                    obj.transform.LookAt(hit.point);
-                    StartCoroutine(AnimateShoot(obj.transform, hit.point, Quaternion.LookRotation(-hit.normal), false));
+                    rocket.transform.LookAt(hit.point);
+                    StartCoroutine(AnimateShoot(rocket.transform, hit.point, Quaternion.LookRotation(-hit.normal), false));
                 }
             yield return new WaitForSeconds(0.2f);
         }
@@ -56,18 +56,18 @@ public class Katusha_Controller : MonoBehaviour
         Spawner_Controller.instant.EndKatushaShoots();
     }
 
-    private IEnumerator AnimateShoot(Transform _obj, Vector3 _pos, Quaternion _rot, bool water)
+    private IEnumerator AnimateShoot(Transform _rocket, Vector3 _pos, Quaternion _rot, bool water)
     {
         // Exact equality still ends the loop because MoveTowards returns the target once it is
         // within one step (100 units per second).
-        while (_obj.position != _pos)
+        while (_rocket.position != _pos)
         {
-            _obj.position = Vector3.MoveTowards(_obj.position, _pos, Time.deltaTime * 100);
+            _rocket.position = Vector3.MoveTowards(_rocket.position, _pos, Time.deltaTime * 100);
             yield return null;
         }
 
         // Position is read after the release, so it still equals _pos here.
-        FastPoolManager.GetPool(306).FastDestroy(_obj.gameObject);
+        FastPoolManager.GetPool(306).FastDestroy(_rocket.gameObject);
         if (water)
         {
             var par = FastPoolManager.GetPool(110).FastInstantiate();
@@ -76,12 +76,12 @@ public class Katusha_Controller : MonoBehaviour
         }
         else
         {
-            Spawner_Controller.instant.KatushaAttack(_obj.position, 300);
+            Spawner_Controller.instant.KatushaAttack(_rocket.position, 300);
             var bomb = FastPoolManager.GetPool(501).FastInstantiate();
             bomb.transform.localScale = Vector3.one * 5;
             bomb.transform.rotation = _rot;
             var par = FastPoolManager.GetPool(101).FastInstantiate().transform;
-            var pos = _obj.position;
+            var pos = _rocket.position;
             bomb.transform.position = pos;
             par.position = pos;
             // Forward faces into the surface (-normal), so this lifts the mark 0.2 units off it.
