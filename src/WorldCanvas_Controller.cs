@@ -45,8 +45,7 @@ public class WorldCanvas_Controller : MonoBehaviour {  //МИР РАДИ ПОЛ�
   }
 
   public void StartAttackIcon(Tank_Controller _tank) {
-    var pool_go = FastPoolManager.GetPool((int)Core.eFast_members_ID.attack_icon);
-    var go = pool_go.FastInstantiate();
+    var go = FastPoolManager.GetPool((int)Core.eFast_members_ID.attack_icon).FastInstantiate();
     go.transform.LookAt(camTransform.position);
     go.transform.SetParent(transform);
     go.transform.position = _tank.GetComponent<Tank_Controller>().GetGUIPoin().position;
@@ -60,8 +59,7 @@ public class WorldCanvas_Controller : MonoBehaviour {  //МИР РАДИ ПОЛ�
   IEnumerator AttackIconLive(Tank_Controller _tc, Image _img) {
     while (_tc.AttackState()) {
       if (!_tc.gameObject.activeSelf) {
-        var pool_go = FastPoolManager.GetPool((int)Core.eFast_members_ID.attack_icon);
-        pool_go.FastDestroy(_img.gameObject);
+        FastPoolManager.GetPool((int)Core.eFast_members_ID.attack_icon).FastDestroy(_img.gameObject);
         yield break;
       };
       _img.transform.position = _tc.GetGUIPoin().position; //обновление позиции
@@ -69,8 +67,7 @@ public class WorldCanvas_Controller : MonoBehaviour {  //МИР РАДИ ПОЛ�
       yield return new WaitForSeconds(0.1f);
     }
 
-    var _pool_go = FastPoolManager.GetPool((int)Core.eFast_members_ID.attack_icon);
-    _pool_go.FastDestroy(_img.gameObject);
+    FastPoolManager.GetPool((int)Core.eFast_members_ID.attack_icon).FastDestroy(_img.gameObject);
 
   }
 
