@@ -77,22 +77,22 @@ public class Tree_Controller : MonoBehaviour
 
         // The tree goes under a new parent placed at its own position, so scaling the parent's y
         // shrinks it toward that point.
-        var t = new GameObject();
-        t.transform.position = transform.position;
-        transform.SetParent(t.transform);
+        var pivot = new GameObject();
+        pivot.transform.position = transform.position;
+        transform.SetParent(pivot.transform);
 
-        Vector3 sc = t.transform.localScale;
+        Vector3 sc = pivot.transform.localScale;
         Destroy(GetComponent<Rigidbody>());
 
-        float wT = 1;
+        float scaleY = 1;
         // For half a second it sinks 0.5 units per second and its height scales from 1 down to
         // 0.5.
-        while (wT > 0.5f)
+        while (scaleY > 0.5f)
         {
-            t.transform.position -= Vector3.up * Time.deltaTime * 0.5f;
-            sc.y = wT;
-            t.transform.localScale = sc;
-            wT -= Time.deltaTime;
+            pivot.transform.position -= Vector3.up * Time.deltaTime * 0.5f;
+            sc.y = scaleY;
+            pivot.transform.localScale = sc;
+            scaleY -= Time.deltaTime;
             yield return null;
         }
     }
@@ -107,11 +107,10 @@ public class Tree_Controller : MonoBehaviour
             yield return new WaitForSeconds(0.25f);
         }
 
-        var t = new GameObject();
-        t.transform.position = transform.position;
-        transform.SetParent(t.transform);
+        var pivot = new GameObject();
+        pivot.transform.position = transform.position;
+        transform.SetParent(pivot.transform);
 
-        Vector3 sc = t.transform.localScale;
         Destroy(GetComponent<Rigidbody>());
 
     }
