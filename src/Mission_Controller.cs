@@ -60,12 +60,12 @@ public class Mission_Controller : MonoBehaviour
         for (int i = 0; i < 5; i++)
             if (myData.myActiveQuests[i] == null)
             {
-                int _a = Random.Range(0, questsInList.Length);
-                Quest _q = questsInList[_a];
+                int _index = Random.Range(0, questsInList.Length);
+                Quest _q = questsInList[_index];
                 // The slot holds the list's Quest object, not a copy.
                 myData.myActiveQuests[i] = _q;
                 UpdateQuest(i);
-                Debug.Log("Quest: " + _a + " Added");
+                Debug.Log("Quest: " + _index + " Added");
                 break;
             }
         StartCoroutine(ActivateAnimation());
