@@ -80,10 +80,10 @@ public class Dialog_Controller : MonoBehaviour {
             yield return null;
         }
 
-        Vector3 tempEuler = dialogTxt.transform.localScale;
+        Vector3 textScale = dialogTxt.transform.localScale;
         // Flips the text against the bubble's mirroring so the letters read the right way round.
-        tempEuler.x = -dialogSide;
-        dialogTxt.transform.localScale = tempEuler;
+        textScale.x = -dialogSide;
+        dialogTxt.transform.localScale = textScale;
  
         char[] chars = _text.ToCharArray();
         // One character per frame; typing speed depends on frame rate.
