@@ -76,7 +76,7 @@ public class Ads_Controller : MonoBehaviour
                         // The second argument to SuccesfullBuy is the gold before this reward.
                         Core.myData.myGold += 2; 
                         if (Hungar_Camera.init != null)
-                            Hungar_Camera.init.SuccesfullBuy((int)Core.myData.myGold - 2,1);
+                            Hungar_Camera.init.SuccesfullBuy(Core.myData.myGold - 2,1);
                         break;
                     case RType.quest:
                         // Needs Mission_Controller.init to be set, i.e. a started
@@ -86,7 +86,7 @@ public class Ads_Controller : MonoBehaviour
                     default:
                         Core.myData.myGold += 2;
                         if (Hungar_Camera.init != null)
-                            Hungar_Camera.init.SuccesfullBuy((int)Core.myData.myGold - 2,1);
+                            Hungar_Camera.init.SuccesfullBuy(Core.myData.myGold - 2,1);
                         break;
                 }
                 // The save runs only after a finished ad. Skipped and failed ads grant and save
