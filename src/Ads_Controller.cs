@@ -20,10 +20,6 @@ public class Ads_Controller : MonoBehaviour
     {
         if (Advertisement.IsReady("video"))
         {
-            var _o = new ShowOptions
-            {
-                resultCallback = HandleShowResult
-            };
             Advertisement.Show("video");
         }
     }
