@@ -6,8 +6,7 @@ public class ScreenCapture : MonoBehaviour {
     public string ssName;
 
     public Texture2D TakeScreenShot() {
-        Texture2D result = Screenshot();
-        return result;
+        return Screenshot();
     }
     /// <summary>
     /// Renders Camera.main into an offscreen target at its pixel size. The camera target and the
