@@ -40,9 +40,9 @@ public class Gun_Controller : MonoBehaviour
         reloadSpeed = ((float)baseRS - data.myGunsUpgrades[ID, 1] / 10f);
         penetrateChance = (int)(basePenChance + data.myGunsUpgrades[ID, 2]);
         // Deflect and damage reduction use the upgrades of data.currentGun, not this gun's ID.
-        deflectChance = data.myGunsUpgrades[data.currentGun, 3];        
+        deflectChance = data.myGunsUpgrades[data.currentGun, (int)UpgradesType.HardAngle];        
         hp = (int)(baseHP + data.myGunsUpgrades[ID, 4] * baseHP / 20);
-        reduceDmg = (int)data.myGunsUpgrades[data.currentGun, 5];
+        reduceDmg = data.myGunsUpgrades[data.currentGun, 5];
         zoom = ((float)baseZoom - data.myGunsUpgrades[ID, 6]);
 
         // Each skin step adds 5%: a skin value of 2 gives a multiplier of 1.10.

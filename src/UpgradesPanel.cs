@@ -106,7 +106,7 @@ public class UpgradesPanel : MonoBehaviour {
         mySkillNames[0].text = Localization.getLocalizedString("dmg") + ": " + dmg +"±10%";
         mySkillNames[1].text = Localization.getLocalizedString("rLoad") + ": " + (reload).ToString("#.#") + Localization.getLocalizedString("seconds");
         mySkillNames[2].text = Localization.getLocalizedString("pChance") + ": +" + myData.myGunsUpgrades[n, 2] + "%";
-        mySkillNames[3].text = Localization.getLocalizedString("dChance") + ": -" + myData.myGunsUpgrades[n, 3] + "%";
+        mySkillNames[3].text = Localization.getLocalizedString("dChance") + ": -" + myData.myGunsUpgrades[n, (int)UpgradesType.HardAngle] + "%";
         mySkillNames[4].text = Localization.getLocalizedString("armor") + ": " + armor;
         mySkillNames[5].text = Localization.getLocalizedString("rDmg") + ": " + myData.myGunsUpgrades[n, 5] + "%";
         mySkillNames[6].text = Localization.getLocalizedString("zoom") + ": " + zoom.ToString("#.#") + "x";
