@@ -47,16 +47,16 @@ public class Gun_Controller : MonoBehaviour
 
         // Each skin step adds 5%: a skin value of 2 gives a multiplier of 1.10.
         int sUP = Core.GetActiveSkin(ID) * 5;
-        float sUP2 = 1 + (sUP / 100f);
+        float skinMultiplier = 1 + (sUP / 100f);
 
-        dmg = (int)(dmg * sUP2);
+        dmg = (int)(dmg * skinMultiplier);
         // The skin multiplier also scales reload time, and 0.45 is added after that.
-        reloadSpeed = (reloadSpeed * sUP2 + 0.45f);
-        penetrateChance = (int)(penetrateChance * sUP2);
-        hp = (int)(hp * sUP2);
-        reduceDmg = (int)(reduceDmg * sUP2);
+        reloadSpeed = (reloadSpeed * skinMultiplier + 0.45f);
+        penetrateChance = (int)(penetrateChance * skinMultiplier);
+        hp = (int)(hp * skinMultiplier);
+        reduceDmg = (int)(reduceDmg * skinMultiplier);
         // Zoom is cut to a whole number after scaling.
-        zoom = (int)(zoom * sUP2);
+        zoom = (int)(zoom * skinMultiplier);
 
         // HUD values are only pushed when there is no Hungar_Camera in the scene.
         if (Hungar_Camera.init == null)
