@@ -10,7 +10,7 @@ public class Bill_Controller : MonoBehaviour
         int p = Core.myData.myGold;
         Core.myData.myGold += _count;
         Core.SaveData();
-        // Mended: called as SuccesfullBuy(p), a form Hungar_Camera lacks; 1 is the gold counter.
+        // 1 is the gold counter.
         Hungar_Camera.init.SuccesfullBuy(p, 1);
 		AndroidMessage.Create(Localization.getLocalizedString("Bres"), Localization.getLocalizedString("Sbuy")+" "+ _count.ToString("0") +" "+ Localization.getLocalizedString("Gb"));
 

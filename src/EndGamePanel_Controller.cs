@@ -118,8 +118,7 @@ public class EndGamePanel_Controller : MonoBehaviour
         else
             boxTxt.transform.parent.gameObject.SetActive(false);
 
-        // Mended: each flag was set even when the level was not reached, so the achievement could
-        // never unlock later; now it is set only with the unlock.
+        // Each flag is set only with its unlock, so an achievement not reached yet can unlock later.
         if (GooglePlayConnection.State == GPConnectionState.STATE_CONNECTED)
         {
             if (!data.achivementsBase[16])

@@ -295,7 +295,6 @@ using SA.Common.Pattern;
 
         public void SuccesfullBuy(int oldMoney,int _num)
         {
-            // Mended: a line here set oldMoney to 925252525, so every counter animated from that.
             StartCoroutine(UpdatePlayerAnimation(oldMoney,_num));
         }
 

@@ -62,7 +62,7 @@ public class SlowMotionCamera : MonoBehaviour
         }
         else
         {
-            // Mended: a paused game (time scale 0) is left paused; only slow motion is eased back.
+            // A paused game (time scale 0) is left paused; only slow motion is eased back.
             if (Time.timeScale < 1 && Time.timeScale > 0)
             {
                 // Uses unscaled time so recovery goes from 0.02 back to 1 in about one real

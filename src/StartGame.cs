@@ -82,7 +82,7 @@ public class StartGame : MonoBehaviour {
 				toolTip.text = "加载游戏中！";
 				yield return new WaitForSeconds(1);	
 			}						
-			// Mended: LoadSettings was never called, so saved volume, quality and orientation were not applied.
+			// Applies the saved volume, quality and orientation.
 			LoadSettings();
 			yield return new WaitForSeconds(0.1f);			
 			LoadingText.text = Localization.getLocalizedString("loading1");		

@@ -318,7 +318,6 @@ public class T34_Controller : MonoBehaviour
             }
             else if (hit.collider.tag == "Stone")
             {
-                // Mended: read as "Stoned", a tag no surface has; stone is "Stone" as in Shell_Controller.
                 n = 116;
             }
         }

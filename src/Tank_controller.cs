@@ -649,7 +649,6 @@ public class Tank_Controller : MonoBehaviour {
 				} else if (hit.collider.tag == "Sand") {
 					obtacleType = 117;
 				} else if (hit.collider.tag == "Stone") {
-					// Mended: read as "Stonea", a tag no surface has; stone is "Stone" as in Shell_Controller.
 					obtacleType = 116;
 				}
 			}

@@ -101,8 +101,7 @@ public class TimeLevelController : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1);
 		GUI_Controller.init.ShowEndGameMenuTimeLevel(timer);
-		// Mended: GetFloat gives 0 for a missing key, so a first best time was never stored;
-		// 0 now means none stored yet.
+		// GetFloat gives 0 for a missing key, so 0 means no best time stored yet.
 		if(PlayerPrefs.GetFloat("TimeLevel" + levelID) <= 0 || timer < PlayerPrefs.GetFloat("TimeLevel" + levelID))
 			PlayerPrefs.SetFloat("TimeLevel" + levelID ,timer);
 		string levelName = string.Empty;

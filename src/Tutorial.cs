@@ -21,8 +21,8 @@ public class Tutorial : MonoBehaviour
     void Start()
     {
         init = this;
-        // Mended: nothing started the walkthroughs. The garage one waits for its stage; once it is done
-        // ("Tut" 1) its canvas stays hidden in the garage and the battle one runs.
+        // The garage walkthrough waits for its stage; once it is done ("Tut" 1) its canvas stays
+        // hidden in the garage and the battle one runs.
         if (Spawner_Controller.instant != null && PlayerPrefs.GetInt("Tut") == 1)
             StartGameTutorial();
         else if (FindObjectOfType<Hungar_Camera>() != null)
